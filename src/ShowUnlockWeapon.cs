@@ -1,0 +1,89 @@
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShowUnlockWeapon : MonoBehaviour
+{
+    public Image ImgWeapon;
+    public ParticleSystem EffectLight;
+    public ParticleSystem EffectOpen;
+    public int Id;
+
+    private void OnEnable()
+    {
+        EffectLight.gameObject.SetActive(false);
+        EffectOpen.gameObject.SetActive(false);
+        transform.localScale = Vector3.one;
+        ImgWeapon.transform.localScale = Vector3.zero;
+        EffectLight.gameObject.SetActive(true);
+        var mainModule = EffectLight.main;
+        mainModule.startSizeMultiplier = 0;
+        ImgWeapon.gameObject.SetActive(false);
+        // This assumes SoundController.Ins already exists; the pet popup checks for null here.
+        SoundController.Ins.PlaySound(SoundController.Ins.ClickOpenItem, 1);
+    }
+    public void ShowWeapon(int id)
+    {
+        Id = id;
+        ImgWeapon.transform.localScale = Vector3.zero;
+        ImgWeapon.gameObject.SetActive(true);
+        // The scale goes from 0 to (2, 2, 0) over 1 second, evenly.
+        ImgWeapon.transform.DOScale(new Vector3(2, 2), 1).SetEase(Ease.Linear);
+        StartCoroutine(ScaleEffect());
+        StartCoroutine(OpenChest());
+    }
+    private IEnumerator ScaleEffect()
+    {
+        // The value is raised before it is used, so the sizes set are 2 through 10. That is 9
+        // steps 0.05 s apart, about 0.45 s.
+        float scale = 1;
+        while (scale < 10)
+        {
+            scale++;
+            var mainModule = EffectLight.main;
+            mainModule.startSizeMultiplier = scale;
+            yield return new WaitForSeconds(0.05f);
+        }
+    }
+    private IEnumerator OpenChest()
+    {
+        // Runs alongside ScaleEffect; the sprite is swapped after 0.05 s.
+        yield return new WaitForSeconds(0.05f);
+        EffectOpen.gameObject.SetActive(true);
+        ImgWeapon.gameObject.SetActive(true);
+        ImgWeapon.sprite = MenuController.Ins.LstImgGun[Id];
+        ImgWeapon.SetNativeSize();
+        // Off runs about 4.05 s after ShowWeapon was called.
+        Invoke(nameof(Off), 4);
+    }
+    public void Off()
+    {
+        
+        // Exactly one weapon, the one at Id, ends up equipped. Data is saved before the menu and
+        // shop are refreshed.
+        for (int i = 0; i < DataController.Ins.LstGunPP.Count; i++)
+        {
+            if (i == Id)
+            {
+                DataController.Ins.LstGunPP[i].IsEquiped = true;
+            }
+            else
+            {
+                DataController.Ins.LstGunPP[i].IsEquiped = false;
+            }
+        }
+        DataController.Ins.SaveDataGun();
+        MenuController.Ins.SetWeaponPlayer(Id);
+        ShopWeaponCs.Ins.LoadWeaponData();
+        MenuController.Ins.SetInfoPlayer();
+        gameObject.SetActive(false);
+    }
+    private void OnDisable()
+    {
+        ImgWeapon.transform.localScale = Vector3.zero;
+        var mainModule = EffectLight.main;
+        mainModule.startSizeMultiplier = 0;
+    }
+}
