@@ -95,6 +95,10 @@ public class PoolManager : MonoBehaviour
 
     public void Reset()
     {
+        ResetEnemy();
+        ResetBulletEnemy();
+        ResetItem();
+        ResetEffect();
     }
     /// <summary>
     /// Deactivating returns each child to its pool; the objects are kept, not destroyed.

@@ -63,20 +63,20 @@ public class ShowUnlockOutfit : MonoBehaviour
 
         // Exactly one entry, the one at Id, ends up equipped. The list is saved before the menu
         // and shop are refreshed.
-        for (int i = 0; i < DataController.Ins.LstGunPP.Count; i++)
+        for (int i = 0; i < DataController.Ins.LstOutfitPP.Count; i++)
         {
             if (i == Id)
             {
-                DataController.Ins.LstGunPP[i].IsEquiped = true;
+                DataController.Ins.LstOutfitPP[i].IsEquiped = true;
             }
             else
             {
-                DataController.Ins.LstGunPP[i].IsEquiped = false;
+                DataController.Ins.LstOutfitPP[i].IsEquiped = false;
             }
         }
-        DataController.Ins.SaveDataGun();
-        MenuController.Ins.SetWeaponPlayer(Id);
-        ShopWeaponCs.Ins.LoadWeaponData();
+        DataController.Ins.SaveDataOutfit();
+        MenuController.Ins.SetSkinPlayer(Id);
+        ShopOutfitCs.Ins.LoadOutfitData();
         MenuController.Ins.SetInfoPlayer();
         gameObject.SetActive(false);
     }
