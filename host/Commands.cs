@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public static class Commands
 {
     public const string Help =
-        "commands: tap NAME | wait SECONDS | press X Y | move X Y | release | key K | show | quit";
+        "commands: tap NAME | wait SECONDS | press X Y | move X Y | release | key K | drag NAME DX DY | show | quit";
 
     /// <summary>Frames a `move` takes (0.1 s): the pointer travels there in even steps.</summary>
     public const int MoveFrames = 6;
@@ -75,6 +75,10 @@ public static class Commands
                         }
                     }
                     return "";
+                case "drag":
+                    if (words.Length < 4 || !TryFloat(words[2], out float dx) || !TryFloat(words[3], out float dy))
+                        return "usage: drag NAME DX DY (screen pixels)";
+                    return Drag(words[1], new Vector2(dx, dy));
                 case "release":
                     mouseHeld = false;
                     Input.SetMouse(false, mousePos);
@@ -143,6 +147,31 @@ public static class Commands
         return "tapped " + path;
     }
 
+    /// <summary>Drags across the UI object NAME (a scroll) by DX DY pixels over MoveFrames frames: begin, drag, end.</summary>
+    static string Drag(string name, Vector2 by)
+    {
+        List<GameObject> targets = Engine.AllObjects
+            .Where(g => g != null && g.activeInHierarchy && Matches(g, name) && g.GetComponent<IBeginDragHandler>() != null).ToList();
+        if (targets.Count == 0) return "no shown object named '" + name + "' takes a drag";
+        if (targets.Count > 1) return "'" + name + "' is ambiguous, say which: " + string.Join(", ", targets.Select(Path));
+        GameObject target = targets[0];
+        EventSystem es = EventSystem.current;
+        Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        PointerEventData data = new PointerEventData(es) { position = start, pressPosition = start };
+        ExecuteEvents.Execute(target, data, ExecuteEvents.beginDragHandler);
+        for (int i = 1; i <= MoveFrames; i++)
+        {
+            Vector2 p = start + by * ((float)i / MoveFrames);
+            data.delta = p - data.position;
+            data.position = p;
+            ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+            Engine.Step();
+        }
+        ExecuteEvents.Execute(target, data, ExecuteEvents.endDragHandler);
+        Engine.Step();
+        return "dragged " + Path(target);
+    }
+
     static bool Matches(GameObject g, string name)
     {
         if (g.name == name) return true;
@@ -180,7 +209,7 @@ public static class Commands
         foreach (GameObject g in all)
         {
             Text t = g.GetComponent<Text>();
-            if (t != null && t.enabled && t.color.a > 0) sb.Append("  ").Append(Path(g)).Append(": \"").Append(t.text).AppendLine("\"");
+            if (OnButton(t) == null && Visible(t)) sb.Append("  ").Append(Path(g)).Append(": \"").Append(t.text).AppendLine("\"");
         }
         foreach (GameObject g in all)
         {
@@ -189,6 +218,13 @@ public static class Commands
                 sb.Append("  ").Append(Path(g)).Append(" fill ").AppendLine(F(img.fillAmount));
         }
 
+        foreach (GameObject g in all)
+        {
+            HorizontalScroll hs = g.GetComponent<HorizontalScroll>();
+            if (hs != null && hs._containRectTrans != null)
+                sb.Append("scroll ").Append(Path(g)).Append(": page ").Append(hs._currentPage + 1).Append("/").Append(hs._pages)
+                  .Append(", content x ").AppendLine(F(hs._containRectTrans.anchoredPosition.x));
+        }
         ShowButtons(sb, all);
         ShowSound(sb);
         if (scene == 1) ShowGameplay(sb, all);
@@ -206,6 +242,14 @@ public static class Commands
             string name = ShortName(b.gameObject, buttons.Select(x => x.gameObject).ToList());
             Image img = b.image;
             if (img != null && img.sprite != null && img.sprite.name != b.gameObject.name) name += "[" + img.sprite.name + "]";
+            foreach (Text t in all.Select(o => o.GetComponent<Text>()).Where(t => OnButton(t) == b && Visible(t)))
+                name += "\"" + t.text + "\"";
+            foreach (Transform c in Children(b.transform))
+            {
+                Image icon = c.GetComponent<Image>();
+                if (c.gameObject.activeInHierarchy && icon != null && icon.enabled && icon.color.a > 0 && c.GetComponent<Button>() == null)
+                    name += "+" + c.name + (icon.color.r < 1 ? "(dim)" : "");
+            }
             if (!b.enabled || !b.interactable) name += "(off)";
             names.Add(name);
         }
@@ -219,6 +263,20 @@ public static class Commands
         if (pictures.Count > 0) sb.Append("images: ").AppendLine(string.Join(" ", pictures));
         List<string> marks = all.Where(g => g.name == "ImgEquiped" && g.transform.parent != null).Select(g => g.transform.parent.name).ToList();
         if (marks.Count > 0) sb.Append("equipped: ").AppendLine(string.Join(", ", marks));
+    }
+
+    static IEnumerable<Transform> Children(Transform t)
+    {
+        for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
+    }
+
+    static bool Visible(Text t) => t != null && t.enabled && t.color.a > 0;
+
+    /// <summary>The button that a label sits on (its parent's), shown with the button rather than on its own.</summary>
+    static Button OnButton(Text t)
+    {
+        Transform parent = t != null ? t.transform.parent : null;
+        return parent != null ? parent.GetComponent<Button>() : null;
     }
 
     /// <summary>The shortest path suffix that names only this object among the shown ones (what `tap` accepts).</summary>

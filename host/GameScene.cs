@@ -54,14 +54,14 @@ public static class GameScene
         Transform canvas = Make.Go("Canvas").transform;
 
         mng.GamePlay = gamePlay;
-        PoolManager pool = Field(mng, gamePlay.transform, canvas);
+        Field(mng, gamePlay.transform, canvas);
         Hud(mng, canvas);
         Popups(canvas);
     }
 
     // ---- the field: everything under GamePlay ----
 
-    static PoolManager Field(GamePlayMng mng, Transform field, Transform canvas)
+    static void Field(GamePlayMng mng, Transform field, Transform canvas)
     {
         Background(field);
         Make.Add<BgManager>("BgManager", field);
@@ -83,7 +83,6 @@ public static class GameScene
         map.PathGroup = paths.gameObject;
         map.LstPosEscapade = new List<Transform>();
         map.LstEnemyCount = new List<int>();
-        return pool;
     }
 
     /// <summary>Three scrolling layers; BgManager.IdBg (the stage) picks each one's material.</summary>
@@ -95,7 +94,6 @@ public static class GameScene
         {
             Renderer rend = Make.Add<Renderer>("BgScroll" + (i + 1), bg);
             Scroll scroll = rend.gameObject.AddComponent<Scroll>();
-            scroll.rend = rend;
             scroll.speed = speeds[i];
             scroll.isRightLeft = true;
             scroll.LstMaterials = new List<Material>();
@@ -149,7 +147,6 @@ public static class GameScene
         pc.TutMove = Make.Text("TutMove", canvas, "Drag to move", false).gameObject;
         pc.PosPlayer = posPlayer;
 
-        move.speed = 25;
         move.PointFlyWin = flyWin;
 
         gun.Pos1 = Point("Pos1", t, 0.8f, 0.3f);
@@ -158,8 +155,6 @@ public static class GameScene
         gun.LstPos = new List<Transform> { gun.Pos1, gun.Pos2, gun.Pos3 };
         gun.LayerEnemy = Mask(Make.LayerEnemy);
         gun.Pool = pool;
-        gun.Firerate = 0.2f;
-        gun.FirerateUlti = 0.1f;
         return pc;
     }
 

@@ -28,7 +28,6 @@ public class PBulletCs : MonoBehaviour
         else
             Damage = DataController.Ins.LstGunPP[IdGun].DmgNormal;
         Speed = DataController.Ins.LstGunPP[IdGun].Speed;
-        InvokeRepeating("CheckOff", 0, .1f);
     }
 
     /// <summary>
@@ -44,18 +43,18 @@ public class PBulletCs : MonoBehaviour
     void Update()
     {
         Trns.Translate(Vector3.right * Speed * Time.deltaTime);
+        CheckOff();
     }
 
+    /// <summary>
+    /// Checked every frame against the camera's view (about ±8.9 by ±5), so a bullet never hits an
+    /// enemy that has not yet flown in.
+    /// </summary>
     public void CheckOff()
     {
-        if (Trns.position.x > 10f || Trns.position.x < -10f || Trns.position.y > 6f || Trns.position.y < -6f)
+        if (Trns.position.x > 9f || Trns.position.x < -9f || Trns.position.y > 5.2f || Trns.position.y < -5.2f)
         {
             gameObject.SetActive(false);
         }
-    }
-
-    private void OnDisable()
-    {
-        CancelInvoke();
     }
 }
