@@ -153,6 +153,7 @@ public class ItemOutfitCs : MonoBehaviour
 			DataController.Ins.SaveDataOutfit();
             // Also writes the "Outfit" key, which SetInfoPlayer and SetDefault read.
             MenuController.Ins.SetSkinPlayer(Id);
+            MenuController.Ins.SetInfoPlayer();
             ShopOutfitCs.Ins.LoadOutfitData();
 			SoundController.Ins.PlaySound(SoundController.Ins.ClickBtnUi);
         }

@@ -134,6 +134,7 @@ public class ItemWeaponCs : MonoBehaviour
 			// Writes "IdGun", which SetSkinPlayer and SetDefault read to pick the hand
 			// attachments.
 			MenuController.Ins.SetWeaponPlayer(Id);
+			MenuController.Ins.SetInfoPlayer();
             ShopWeaponCs.Ins.LoadWeaponData();
 			SoundController.Ins.PlaySound(SoundController.Ins.ClickBtnUi);
         }
