@@ -511,6 +511,7 @@ public class PlayerControl : MonoBehaviour
         CurHealth -= damage;
         if (CurHealth <= 0)
         {
+            GamePlayMng.Ins.SetHealthBar();
             PlayerDie();
         }
         else
