@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class GameScene
@@ -41,12 +40,7 @@ public static class GameScene
     {
         Make.NewPrefabHolder();
 
-        Camera cam = Make.Add<Camera>("Main Camera");
-        cam.tag = "MainCamera";
-        cam.orthographic = true;
-        cam.orthographicSize = 5;
-        cam.transform.position = new Vector3(0, 0, -10);
-        Make.Add<EventSystem>("EventSystem");
+        Make.CameraAndEventSystem();
 
         // Made first, so that its OnEnable (ResetGameplay: GamePlay off, then on) wakes the field once.
         GamePlayMng mng = Make.Add<GamePlayMng>("GamePlayMng");

@@ -20,6 +20,17 @@ public static class Make
         return Prefabs;
     }
 
+    /// <summary>What every scene has: the orthographic main camera (size 5, at z -10) and the EventSystem.</summary>
+    public static void CameraAndEventSystem()
+    {
+        Camera cam = Add<Camera>("Main Camera");
+        cam.tag = "MainCamera";
+        cam.orthographic = true;
+        cam.orthographicSize = 5;
+        cam.transform.position = new Vector3(0, 0, -10);
+        Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+    }
+
     /// <summary>A GameObject with a RectTransform, under parent (keeping local values), active or not.</summary>
     public static GameObject Go(string name, Transform parent = null, bool active = true)
     {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class MenuScene
@@ -27,12 +26,7 @@ public static class MenuScene
         Make.NewPrefabHolder();
         Keepers();
 
-        Camera cam = Make.Add<Camera>("Main Camera");
-        cam.tag = "MainCamera";
-        cam.orthographic = true;
-        cam.orthographicSize = 5;
-        cam.transform.position = new Vector3(0, 0, -10);
-        Make.Add<EventSystem>("EventSystem");
+        Make.CameraAndEventSystem();
 
         MainMenuCs main = Make.Add<MainMenuCs>("Canvas");
         Transform canvas = main.transform;
