@@ -63,15 +63,11 @@ namespace DG.Tweening
             return d;
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             Vector2 start = default;
-            return Make(new Tweener(), target, duration, () => start = target.anchoredPosition, t =>
-            {
-                var v = new Vector2(L(start.x, endValue.x, t), L(start.y, endValue.y, t));
-                if (snapping) v = new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y));
-                target.anchoredPosition = v;
-            });
+            return Make(new Tweener(), target, duration, () => start = target.anchoredPosition,
+                t => target.anchoredPosition = new Vector2(L(start.x, endValue.x, t), L(start.y, endValue.y, t)));
         }
 
         static Tweener Col(object target, float duration, Func<Color> get, Action<Color> set, Color end)
@@ -89,22 +85,18 @@ namespace DG.Tweening
 
         /// <summary>
         /// Moves through the waypoints, starting from the current position as DOTween does. Time is
-        /// shared among the segments by their straight length (a rough constant speed); CatmullRom
-        /// curves through the points, Linear goes straight. SetOptions(true) closes the path.
+        /// shared among the segments by their straight length (a rough constant speed); the path is
+        /// a CatmullRom curve through the points.
         /// </summary>
-        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float duration,
-            PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float duration, PathType pathType)
         {
-            var tw = new TweenerCore<Vector3, Path, PathOptions>();
-            tw.plugOptions.mode = pathMode;
             var wps = (Vector3[])path.Clone();
             Vector3[] pts = null;
             float[] cum = null;
-            return Make(tw, target, duration, () =>
+            return Make(new TweenerCore<Vector3, Path, PathOptions>(), target, duration, () =>
             {
                 var list = new List<Vector3> { target.position };
                 list.AddRange(wps);
-                if (tw.plugOptions.isClosedPath) list.Add(list[0]);
                 pts = list.ToArray();
                 cum = new float[pts.Length];
                 for (int i = 1; i < pts.Length; i++)
@@ -127,21 +119,9 @@ namespace DG.Tweening
                     float len = cum[seg + 1] - cum[seg];
                     u = len <= 0f ? 1f : Mathf.Clamp01((s - cum[seg]) / len);
                 }
-                Vector3 p;
-                if (pathType == PathType.Linear) p = L(pts[seg], pts[seg + 1], u);
-                else
-                {
-                    bool closed = tw.plugOptions.isClosedPath;
-                    Vector3 p0 = seg > 0 ? pts[seg - 1] : (closed ? pts[n - 1] : pts[0]);
-                    Vector3 p3 = seg + 2 <= n ? pts[seg + 2] : (closed ? pts[1] : pts[n]);
-                    p = CatmullRom(p0, pts[seg], pts[seg + 1], p3, u);
-                }
-                var lk = tw.plugOptions.lockPositionAxis;
-                var cur = target.position;
-                if ((lk & AxisConstraint.X) != 0) p.x = cur.x;
-                if ((lk & AxisConstraint.Y) != 0) p.y = cur.y;
-                if ((lk & AxisConstraint.Z) != 0) p.z = cur.z;
-                target.position = p;
+                Vector3 p0 = seg > 0 ? pts[seg - 1] : pts[0];
+                Vector3 p3 = seg + 2 <= n ? pts[seg + 2] : pts[n];
+                target.position = CatmullRom(p0, pts[seg], pts[seg + 1], p3, u);
             });
         }
 
@@ -151,14 +131,6 @@ namespace DG.Tweening
             float C(float a, float b, float c, float d) =>
                 0.5f * (2f * b + (-a + c) * u + (2f * a - 5f * b + 4f * c - d) * u2 + (-a + 3f * b - 3f * c + d) * u3);
             return new Vector3(C(p0.x, p1.x, p2.x, p3.x), C(p0.y, p1.y, p2.y, p3.y), C(p0.z, p1.z, p2.z, p3.z));
-        }
-
-        public static TweenerCore<Vector3, Path, PathOptions> SetOptions(this TweenerCore<Vector3, Path, PathOptions> t,
-            bool closePath, AxisConstraint lockPosition = AxisConstraint.None, AxisConstraint lockRotation = AxisConstraint.None)
-        {
-            t.plugOptions.isClosedPath = closePath;
-            t.plugOptions.lockPositionAxis = lockPosition;
-            return t;
         }
 
         /// <summary>Kills (never completes, unless asked) every tween on the target.</summary>

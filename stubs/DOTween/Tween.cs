@@ -10,17 +10,13 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutBounce }
+    public enum Ease { Linear, OutQuad, InOutQuad, OutBounce }
 
     public enum LoopType { Restart, Yoyo }
 
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public enum PathType { Linear, CatmullRom }
-
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+    public enum PathType { CatmullRom }
 
     /// <summary>A running tween. Its value is written through the callbacks that the shortcut gave it.</summary>
     public abstract class Tween
@@ -119,14 +115,13 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.OutBounce:
                     if (t < 1f / 2.75f) return 7.5625f * t * t;
                     if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
-                default: return -t * (t - 2f); // OutQuad (also Unset)
+                default: return -t * (t - 2f); // OutQuad
             }
         }
     }
@@ -153,17 +148,6 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-    }
-
-    /// <summary>Control of one tween, as DOTween's TweenExtensions.</summary>
-    public static class TweenExtensions
-    {
-        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.Kill(complete); }
-        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active) t.playing = true; return t; }
-        public static void Restart(this Tween t, bool includeDelay = true) { t?.Restart(includeDelay); }
-        public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.playing;
     }
 
     /// <summary>The static list of tweens, advanced after each frame's Updates.</summary>
@@ -210,20 +194,6 @@ namespace DG.Tweening
                 if (t.active && Matches(t, target)) { act(t); n++; }
             return n;
         }
-
-        internal static int All(Action<Tween> act)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray()) if (t.active) { act(t); n++; }
-            return n;
-        }
-    }
-
-    /// <summary>Global controls, as DOTween's static class.</summary>
-    public static class DOTween
-    {
-        public static int Kill(object targetOrId, bool complete = false) => TweenManager.ForTarget(targetOrId, t => t.Kill(complete));
-        public static int KillAll(bool complete = false) => TweenManager.All(t => t.Kill(complete));
     }
 }
 
@@ -232,27 +202,22 @@ namespace DG.Tweening.Core
     /// <summary>The typed tween that DOTween's shortcuts return; here only DOPath uses it.</summary>
     public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
     {
-        public TPlugOptions plugOptions;
         internal TweenerCore() { }
     }
 }
 
 namespace DG.Tweening.Plugins.Options
 {
+    /// <summary>Named by DOPath's tween type only; no path options are kept here.</summary>
     public struct PathOptions
     {
-        public PathMode mode;
-        public bool isClosedPath;
-        public AxisConstraint lockPositionAxis;
     }
 }
 
 namespace DG.Tweening.Plugins.Core.PathCore
 {
-    /// <summary>The waypoints of a path tween.</summary>
+    /// <summary>Named by DOPath's tween type only; the waypoints live in the tween itself.</summary>
     public class Path
     {
-        public PathType type;
-        public Vector3[] wps;
     }
 }

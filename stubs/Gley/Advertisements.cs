@@ -7,9 +7,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 
-public enum BannerPosition { TOP, BOTTOM }
-
-public enum BannerType { Banner, SmartBanner, Adaptive }
+public enum BannerPosition { BOTTOM }
 
 public class Advertisements
 {
@@ -33,7 +31,6 @@ public class Advertisements
     bool rewardedResult;
 
     public bool IsBannerShown { get; private set; }
-    public BannerPosition BannerPosition { get; private set; }
     public int InterstitialsShown { get; private set; }
     public int RewardedVideosShown { get; private set; }
 
@@ -42,11 +39,10 @@ public class Advertisements
         initialized = true;
     }
 
-    public void ShowBanner(BannerPosition position, BannerType bannerType = BannerType.SmartBanner)
+    public void ShowBanner(BannerPosition position)
     {
         if (!IsBannerShown) Console.WriteLine("[Ads] banner shown (" + position + ")");
         IsBannerShown = true;
-        BannerPosition = position;
     }
 
     public void HideBanner()
@@ -90,7 +86,7 @@ namespace GleyMobileAds
     {
     }
 
-    public enum SupportedAdvertisers { Admob, Unity, Vungle, AdColony, Chartboost, Facebook, AppLovin }
+    public enum SupportedAdvertisers { }
 
     public class MediationSettings
     {
@@ -99,6 +95,5 @@ namespace GleyMobileAds
 
     public class PlatformSettings
     {
-        public bool enabled;
     }
 }

@@ -37,24 +37,16 @@ namespace Spine
         }
     }
 
-    /// <summary>Skin, slot attachments and tint, kept as plain state.</summary>
+    /// <summary>Skin, slot attachments and tint: nothing is drawn and nothing reads them back, so none is kept.</summary>
     public class Skeleton
     {
-        readonly Dictionary<string, string> attachments = new Dictionary<string, string>();
-        public string SkinName { get; private set; }
-        public float R = 1, G = 1, B = 1, A = 1;
+        public void SetSkin(string skinName) { }
 
-        public void SetSkin(string skinName) { SkinName = skinName; }
+        public void SetAttachment(string slotName, string attachmentName) { }
 
-        /// <summary>attachmentName null empties the slot.</summary>
-        public void SetAttachment(string slotName, string attachmentName) { attachments[slotName] = attachmentName; }
+        public void SetToSetupPose() { }
 
-        public string GetAttachment(string slotName) => attachments.TryGetValue(slotName, out var a) ? a : null;
-
-        /// <summary>Slots go back to the skin's own attachments; the tint is kept.</summary>
-        public void SetToSetupPose() { attachments.Clear(); }
-
-        public void SetColor(Color color) { R = color.r; G = color.g; B = color.b; A = color.a; }
+        public void SetColor(Color color) { }
     }
 
     public class TrackEntry
@@ -62,9 +54,6 @@ namespace Spine
         public Animation Animation { get; internal set; }
         public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
-        public float TimeScale { get; set; } = 1f;
-        /// <summary>Seconds played since the entry was set.</summary>
-        public float TrackTime { get; internal set; }
         internal bool done;                          // a non-looping entry that has completed
         internal float passTime;                     // time inside the current pass
     }
@@ -94,8 +83,6 @@ namespace Spine
 
         public void ClearTrack(int trackIndex) { tracks.Remove(trackIndex); }
 
-        public void ClearTracks() { tracks.Clear(); }
-
         bool Current(TrackEntry e) => tracks.TryGetValue(e.TrackIndex, out var c) && ReferenceEquals(c, e);
 
         /// <summary>
@@ -112,7 +99,7 @@ namespace Spine
             {
                 if (!Current(e) || e.done) continue;
                 float d = e.Animation.Duration;
-                float left = delta * e.TimeScale;
+                float left = delta;
                 int guard = 0;
                 while (true)
                 {
@@ -127,8 +114,7 @@ namespace Spine
                         }
                     }
                     if (!Current(e)) break;
-                    if (!ends) { e.passTime = to; e.TrackTime += left; break; }
-                    e.TrackTime += d - from;
+                    if (!ends) { e.passTime = to; break; }
                     e.passTime = d;
                     left = to - d;
                     if (!e.Loop) e.done = true;

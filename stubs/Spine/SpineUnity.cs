@@ -50,7 +50,6 @@ namespace Spine.Unity
         SkeletonParts Parts => SkeletonParts.Of(ref parts, this, skeletonDataAsset);
 
         public Skeleton skeleton => Parts.skeleton;
-        public Skeleton Skeleton => Parts.skeleton;
         public Spine.AnimationState state => Parts.state;
         public Spine.AnimationState AnimationState => Parts.state;
 
@@ -72,7 +71,7 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] SkeletonParts parts;
 
-        public SkeletonDataAsset SkeletonDataAsset { get => skeletonDataAsset; set => skeletonDataAsset = value; }
+        public SkeletonDataAsset SkeletonDataAsset { set => skeletonDataAsset = value; }
 
         SkeletonParts Parts => SkeletonParts.Of(ref parts, this, skeletonDataAsset);
 

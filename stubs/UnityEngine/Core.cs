@@ -33,14 +33,7 @@ namespace UnityEngine
         public override int GetHashCode() => id;
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Clone(original, null, true, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Cloner.Clone(original, parent, true, (position, rotation));
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
         /// <summary>Marks the object; it is removed at the end of the frame (OnDisable/OnDestroy as Unity calls them).</summary>
         public static void Destroy(Object obj)
@@ -56,19 +49,6 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (GameObject go in Engine.AllObjects)
-            {
-                if (!go.activeInHierarchy) continue;
-                if (go is T g) list.Add(g);
-                foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
-            }
-            return list.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -81,7 +61,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -115,7 +94,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && !destroyed && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -140,24 +118,6 @@ namespace UnityEngine
         }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            foreach (GameObject g in tr.Subtree().Select(t => t.gameObject))
-                if (includeInactive || g.activeInHierarchy) list.AddRange(g.GetComponents<T>());
-            return list.ToArray();
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         /// <summary>Adds the component (and those it requires). On an active object Awake and OnEnable run at once.</summary>
@@ -170,8 +130,7 @@ namespace UnityEngine
                 return type.IsInstanceOfType(tr) ? tr : null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+                if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is Behaviour b && activeInHierarchy) Lifecycle.Wake(b);
@@ -188,11 +147,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     /// <summary>A component that can be enabled. Its lifecycle state (awoken, started, enabled-called) lives here.</summary>
@@ -240,8 +194,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
     }
 
     public class ScriptableObject : Object
@@ -258,33 +210,22 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
         public string text => content;
-        public override string ToString() => content;
     }
 
     // ---- inspector attributes (no effect here but RequireComponent, which AddComponent honours) ----
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 
-    public enum Space { World = 0, Self = 1 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -292,17 +233,15 @@ namespace UnityEngine
         public static RuntimePlatform platform => current;
         /// <summary>Stand-in only (not Unity's API): the host chooses the platform (desktop by default).</summary>
         public static void SetPlatform(RuntimePlatform p) => current = p;
-        public static bool isMobilePlatform => current == RuntimePlatform.Android || current == RuntimePlatform.IPhonePlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string identifier { get; set; } = "com.example.shooter";
+        /// <summary>Nothing reads it back, so it is not kept.</summary>
+        public static int targetFrameRate { set { } }
+        public static string identifier { get; } = "com.example.shooter";
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message == null ? "Null" : message.ToString());
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine(e);
     }

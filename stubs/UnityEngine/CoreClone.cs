@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, (Vector3 pos, Quaternion rot)? place)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
@@ -31,21 +31,13 @@ namespace UnityEngine
 
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component src, Component dst)>();
-            bool wasDeferring = Engine.deferring;
             GameObject root = Build(srcRoot, map, pairs);
             root.name = srcRoot.name + "(Clone)";
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
 
             Transform rt = root.transform;
-            if (place is (Vector3 pos, Quaternion rot)) { rt.localPosition = pos; rt.localRotation = rot; }
-            else if (parent == null || worldSpace) { rt.localPosition = srcRoot.transform.position; rt.localRotation = srcRoot.transform.rotation; }
-            if (parent != null)
-            {
-                // Parent before waking, so an inactive parent keeps the clone asleep.
-                Engine.deferring = true;
-                rt.SetParent(parent, worldSpace || place != null);
-                Engine.deferring = wasDeferring;
-            }
+            rt.localPosition = srcRoot.transform.position;
+            rt.localRotation = srcRoot.transform.rotation;
             if (root.activeInHierarchy) Lifecycle.Activate(root);
             return (Object)map[original];
         }

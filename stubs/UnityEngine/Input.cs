@@ -5,27 +5,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
-    }
+    public enum KeyCode { A = 97, S = 115 }
 
     public static class Input
     {
@@ -68,7 +57,7 @@ namespace UnityEngine
                 Vector2 delta = down ? Vector2.zero : (Vector2)(pos - lastPos);
                 TouchPhase phase = down ? TouchPhase.Began : up && !held ? TouchPhase.Ended
                     : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary;
-                touchList = new[] { new Touch { fingerId = 0, position = pos, rawPosition = pos, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase } };
+                touchList = new[] { new Touch { fingerId = 0, position = pos, phase = phase } };
             }
             else touchList = new Touch[0];
         }
@@ -89,24 +78,19 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition => pos;
-        public static bool mousePresent => true;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool anyKeyDown => keysDown.Count > 0 || down;
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
         public static Touch GetTouch(int index) => touchList[index];
-        public static bool touchSupported => Application.platform == RuntimePlatform.Android;
     }
 
     public static class Screen
     {
-        /// <summary>Settable by the host (Unity's are read-only).</summary>
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     /// <summary>An orthographic camera at its transform, looking along its forward axis.</summary>
@@ -114,10 +98,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor = Color.black;
-        public float depth;
 
         public float aspect => Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
 
@@ -143,13 +123,6 @@ namespace UnityEngine
             float h = orthographicSize, w = h * aspect;
             var local = new Vector3((p.x / Screen.width * 2f - 1f) * w, (p.y / Screen.height * 2f - 1f) * h, p.z);
             return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            float h = orthographicSize, w = h * aspect;
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-            return new Vector3((local.x / w + 1f) / 2f * Screen.width, (local.y / h + 1f) / 2f * Screen.height, local.z);
         }
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
         public static event Action LateFrame;
         /// <summary>Raised by Reset after everything is gone.</summary>
         public static event Action Resetting;
-        /// <summary>Stand-in only: exceptions thrown by game code inside the loop (Unity logs them and goes on).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>Every live GameObject, active or not, in creation order.</summary>
         public static IEnumerable<GameObject> AllObjects => allObjects.Where(g => !g.destroyed).ToList();
@@ -54,7 +52,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Scheduler.Reset();
-            Errors.Clear();
             Resetting?.Invoke();
         }
 
@@ -161,7 +158,7 @@ namespace UnityEngine
             return methods[(type, name)] = found;
         }
 
-        /// <summary>Calls the message if the type has it; exceptions are logged (and kept in Engine.Errors).</summary>
+        /// <summary>Calls the message if the type has it; exceptions are logged.</summary>
         internal static void Send(Behaviour b, string message)
         {
             MethodInfo m = Find(b.GetType(), message);
@@ -180,7 +177,6 @@ namespace UnityEngine
 
         internal static void Report(Exception e)
         {
-            Engine.Errors.Add(e);
             Debug.LogException(e);
         }
 
@@ -279,10 +275,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime => (float)unscaled;
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => (float)unscaled;
-        public static float timeSinceLevelLoad => (float)scaled;
-        public static int frameCount => Engine.Frame;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale
         {
             get => scale;
@@ -305,14 +297,11 @@ namespace UnityEngine
             scaled = unscaled = 0;
             scale = 1f;
             deltaTime = unscaledDeltaTime = 0;
-            fixedDeltaTime = 0.02f;
         }
     }
 
     // ---- yield instructions ----
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -342,7 +331,6 @@ namespace UnityEngine
                 return wait;
             }
         }
-        public override void Reset() { until = -1; }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -352,7 +340,7 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -475,9 +463,6 @@ namespace UnityEngine
                 if (ReferenceEquals(i.owner, owner) && (method == null || i.method == method)) i.cancelled = true;
             invokes.RemoveAll(i => i.cancelled);
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => !i.cancelled && ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
 
         internal static void RunInvokes()
         {

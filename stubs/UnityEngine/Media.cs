@@ -1,19 +1,19 @@
 // Stand-in for Unity's media types (AudioClip, AudioSource, ParticleSystem, Renderer, SpriteRenderer, TrailRenderer,
 // Material, Shader, Sprite, Texture, Texture2D), written for this project. Plain stand-in, not Unity's code: assets
-// carry names and sizes but no pixels or samples; an AudioSource plays for its clip's length in unscaled time.
+// carry names (a clip its length, a sprite its rect) but no pixels or samples; an AudioSource plays for its clip's
+// length in unscaled time.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         /// <summary>Seconds: samples / frequency.</summary>
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -88,21 +88,16 @@ namespace UnityEngine
         void OnDisable() { Stop(); }
     }
 
-    /// <summary>An effect; only its main module's settings are kept.</summary>
+    /// <summary>An effect; nothing is drawn and nothing reads its main module's settings back, so none is kept.</summary>
     public class ParticleSystem : Component
     {
-        bool unscaled;
-        float sizeMultiplier = 1f;
+        public MainModule main => new MainModule();
 
-        public MainModule main => new MainModule(this);
-
-        /// <summary>A handle that reads and writes its ParticleSystem's settings, as Unity's module structs do.</summary>
+        /// <summary>A handle for the settings, as Unity's module structs are.</summary>
         public struct MainModule
         {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public bool useUnscaledTime { get => ps.unscaled; set => ps.unscaled = value; }
-            public float startSizeMultiplier { get => ps.sizeMultiplier; set => ps.sizeMultiplier = value; }
+            public bool useUnscaledTime { set { } }
+            public float startSizeMultiplier { set { } }
         }
     }
 
@@ -113,17 +108,13 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
         public Vector2 mainTextureOffset;
         public Texture mainTexture;
 
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
-            color = source.color;
             mainTextureOffset = source.mainTextureOffset;
             mainTexture = source.mainTexture;
         }
@@ -135,12 +126,8 @@ namespace UnityEngine
     /// </summary>
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public int sortingOrder;
         Material shared;
         [System.NonSerialized] bool owned;   // a clone shares the material until it reads .material itself
-
-        public Material sharedMaterial { get => shared; set { shared = value; owned = false; } }
 
         public Material material
         {
@@ -169,32 +156,28 @@ namespace UnityEngine
         public void Clear() { }
     }
 
+    /// <summary>No pixels and no size are kept (nothing reads them).</summary>
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        /// <summary>Pivot in pixels from the rect's bottom-left corner.</summary>
-        public Vector2 pivot { get; private set; }
 
-        /// <summary>pivot is normalized (0.5, 0.5 is the centre).</summary>
+        /// <summary>The pivot is not kept (nothing reads it).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite
             {
                 texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
             };
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics (Physics2D casts, RaycastHit2D, LayerMask, Collider2D, CircleCollider2D,
-// BoxCollider2D, Rigidbody2D), written for this project. Plain stand-in, not Unity's code: a cast is an overlap
-// test of the cast shape swept along direction * distance against the active, enabled colliders on the mask's
-// layers; bodies move by velocity, gravity and added forces each frame. There are no collision responses.
+// Rigidbody2D), written for this project. Plain stand-in, not Unity's code: a cast is an overlap test of the
+// cast shape swept along direction * distance against the active, enabled colliders on the mask's layers;
+// bodies move by velocity, gravity and added forces each frame. There are no collision responses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,43 +11,19 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
-
-        static readonly string[] names = new string[32];
-        static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
-        /// <summary>Stand-in only (not Unity's API): names a layer, as the project's settings would.</summary>
-        public static void SetLayerName(int layer, string name) => names[layer] = name;
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Vector2 centroid { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public abstract class Collider2D : Behaviour
     {
-        public Vector2 offset;
-        public bool isTrigger;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        internal Vector2 WorldCenter => transform.TransformPoint(offset);
+        internal Vector2 WorldCenter => transform.TransformPoint(Vector3.zero);
         internal bool Live => isActiveAndEnabled && !pendingDestroy;
     }
 
@@ -57,60 +33,37 @@ namespace UnityEngine
         internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-        internal Vector2 WorldSize { get { Vector3 s = transform.lossyScale; return new Vector2(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y)); } }
-    }
-
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-
+    /// <summary>A dynamic body of mass 1, without drag or spin.</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public float drag;
-        public float angularVelocity;
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool simulated = true;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         internal Vector2 pendingForce;
 
-        /// <summary>Force: applied over the next physics step (velocity += force * fixedDeltaTime / mass); Impulse: at once.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>Applied over the next physics step (velocity += force * fixed time step).</summary>
+        public void AddForce(Vector2 force)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else pendingForce += force;
+            pendingForce += force;
         }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
     }
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        const float FixedDeltaTime = 0.02f;
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
 
-        /// <summary>Moves every simulated body on an active object: forces, gravity, drag, then position.</summary>
+        /// <summary>Moves every body on an active object: forces, gravity, then position.</summary>
         internal static void Simulate(float dt)
         {
             if (dt <= 0) return;
             List<Component> all = Engine.allComponents;
             for (int k = 0; k < all.Count; k++)
             {
-                if (!(all[k] is Rigidbody2D rb) || rb.destroyed || !rb.simulated || !rb.gameObject.activeInHierarchy) continue;
-                if (rb.bodyType == RigidbodyType2D.Static) { rb.velocity = Vector2.zero; rb.pendingForce = Vector2.zero; continue; }
-                if (rb.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    rb.velocity += rb.pendingForce * (Time.fixedDeltaTime / rb.mass) + gravity * (rb.gravityScale * dt);
-                    if (rb.drag > 0) rb.velocity *= 1f / (1f + rb.drag * dt);
-                }
+                if (!(all[k] is Rigidbody2D rb) || rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
+                rb.velocity += rb.pendingForce * FixedDeltaTime + gravity * (rb.gravityScale * dt);
                 rb.pendingForce = Vector2.zero;
                 Vector3 p = rb.transform.position;
                 rb.transform.position = new Vector3(p.x + rb.velocity.x * dt, p.y + rb.velocity.y * dt, p.z);
-                if (rb.angularVelocity != 0) rb.transform.Rotate(new Vector3(0, 0, rb.angularVelocity * dt), Space.World);
             }
         }
 
@@ -121,10 +74,6 @@ namespace UnityEngine
             => Cast(new Shape(radius), origin, direction, distance, layerMask).ToArray();
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5)
             => Cast(new Shape(size, angle), origin, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5)
-            => Cast(new Shape(size, angle), origin, direction, distance, layerMask).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -5)
-            => CircleCast(point, radius, Vector2.zero, 0, layerMask).collider;
 
         /// <summary>The cast's shape: a circle, or a box rotated by angle degrees.</summary>
         readonly struct Shape
@@ -154,12 +103,7 @@ namespace UnityEngine
                     float along = steps == 0 ? 0 : distance * i / steps;
                     Vector2 at = origin + dir * along;
                     if (!Overlaps(shape, at, col)) continue;
-                    Vector2 centre = col.WorldCenter;
-                    hits.Add((new RaycastHit2D
-                    {
-                        collider = col, distance = along, fraction = distance > 0 ? along / distance : 0,
-                        centroid = at, point = centre, normal = (at - centre).normalized,
-                    }, order++));
+                    hits.Add((new RaycastHit2D { collider = col, distance = along }, order++));
                     break;
                 }
             }
@@ -173,12 +117,6 @@ namespace UnityEngine
                 Vector2 c = cc.WorldCenter;
                 float r = cc.WorldRadius;
                 return shape.box ? BoxCircle(at, shape.half, shape.angle, c, r) : (c - at).sqrMagnitude <= (r + shape.radius) * (r + shape.radius);
-            }
-            if (col is BoxCollider2D bc)
-            {
-                Vector2 c = bc.WorldCenter, half = bc.WorldSize / 2;
-                float ang = bc.transform.eulerAngles.z;
-                return shape.box ? BoxBox(at, shape.half, shape.angle, c, half, ang) : BoxCircle(c, half, ang, at, shape.radius);
             }
             return false;
         }
@@ -194,20 +132,6 @@ namespace UnityEngine
             Vector2 local = Rotate(circleC - boxC, -boxDeg);
             float dx = Math.Max(Math.Abs(local.x) - half.x, 0), dy = Math.Max(Math.Abs(local.y) - half.y, 0);
             return dx * dx + dy * dy <= r * r;
-        }
-
-        /// <summary>Separating axis test of two rotated boxes.</summary>
-        static bool BoxBox(Vector2 ca, Vector2 ha, float da, Vector2 cb, Vector2 hb, float db)
-        {
-            Vector2[] axes = { Rotate(Vector2.right, da), Rotate(Vector2.up, da), Rotate(Vector2.right, db), Rotate(Vector2.up, db) };
-            Vector2 d = cb - ca;
-            foreach (Vector2 ax in axes)
-            {
-                float ra = ha.x * Math.Abs(Vector2.Dot(Rotate(Vector2.right, da), ax)) + ha.y * Math.Abs(Vector2.Dot(Rotate(Vector2.up, da), ax));
-                float rb = hb.x * Math.Abs(Vector2.Dot(Rotate(Vector2.right, db), ax)) + hb.y * Math.Abs(Vector2.Dot(Rotate(Vector2.up, db), ax));
-                if (Math.Abs(Vector2.Dot(d, ax)) > ra + rb) return false;
-            }
-            return true;
         }
     }
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: the file the prefs are kept in. Setting it loads the file (empty when absent).</summary>
         public static string FilePath
         {
-            get => path;
             set
             {
                 path = value;
@@ -51,13 +50,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { store.ints[key] = value; Changed(key, store.ints); }
-        public static void SetFloat(string key, float value) { store.floats[key] = value; Changed(key, store.floats); }
         public static void SetString(string key, string value) { store.strings[key] = value ?? ""; Changed(key, store.strings); }
         public static int GetInt(string key, int defaultValue = 0) => store.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => store.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => store.strings.TryGetValue(key, out string v) ? v : defaultValue;
+        public static string GetString(string key) => store.strings.TryGetValue(key, out string v) ? v : "";
         public static bool HasKey(string key) => store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Changed(key, null);
         public static void DeleteAll() { store = new Store(); Save(); }
 
         public static void Save()
@@ -150,7 +146,6 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, compact);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, compact);
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) =>
             obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? indented : compact);

@@ -7,8 +7,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name => buildIndex >= 0 ? "Scene" + buildIndex : "";
-        public bool IsValid() => buildIndex >= 0;
     }
 
     public static class SceneManager

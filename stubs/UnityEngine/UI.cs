@@ -12,9 +12,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
@@ -31,20 +29,20 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture;
         public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { ColorTint, SpriteSwap }
 
         public Transition transition = Transition.ColorTint;
         public bool interactable = true;
@@ -56,7 +54,7 @@ namespace UnityEngine.UI
         /// <summary>A press on an active, interactable selectable selects it.</summary>
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable()) return;
             EventSystem es = EventSystem.current;
             if (es != null) es.SetSelectedGameObject(gameObject);
         }
@@ -73,16 +71,15 @@ namespace UnityEngine.UI
         /// <summary>Calls onClick when the button is active, enabled and interactable.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
     }
 
-    /// <summary>Dragging moves the content by the pointer's travel since the press, on the enabled axes.</summary>
+    /// <summary>Dragging moves the content by the pointer's travel since the press: across, and up or down when vertical.</summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
-        public bool horizontal = true;
         public bool vertical = true;
 
         [System.NonSerialized] Vector2 startContent;
@@ -91,7 +88,7 @@ namespace UnityEngine.UI
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || content == null) return;
+            if (!IsActive() || content == null) return;
             startContent = content.anchoredPosition;
             startPointer = eventData.position;
             dragging = true;
@@ -102,7 +99,7 @@ namespace UnityEngine.UI
             if (!dragging || !IsActive() || content == null) return;
             Vector2 travel = eventData.position - startPointer;
             Vector2 p = startContent;
-            if (horizontal) p.x += travel.x;
+            p.x += travel.x;
             if (vertical) p.y += travel.y;
             content.anchoredPosition = p;
         }

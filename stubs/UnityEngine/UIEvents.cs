@@ -14,19 +14,8 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { if (call != null) calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         /// <summary>Calls every listener present when the call starts (listeners added meanwhile wait for the next).</summary>
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-    }
-
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { if (call != null) calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
     }
 }
 
@@ -45,15 +34,13 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
     }
 
+    /// <summary>Always the left button, as the host only presses that one.</summary>
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
-        public InputButton button = InputButton.Left;
     }
 
     /// <summary>Base of the UI components; IsActive is "active in hierarchy and enabled".</summary>
@@ -136,7 +123,6 @@ namespace UnityEngine.EventSystems
 
         void Update() { _ = currentSelectedGameObject; }   // applies the press rule even when no script asks
 
-        public bool IsPointerOverGameObject() => PointerOverUI;
         public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
 
         void OnEnable()
