@@ -42,36 +42,12 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonAnimation : MonoBehaviour
+    /// <summary>What SkeletonAnimation and SkeletonGraphic share: the data asset, a skeleton and a state
+    /// built from it, and the state advanced by Time.deltaTime each frame.</summary>
+    public abstract class SkeletonComponent : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] SkeletonParts parts;
-
-        SkeletonParts Parts => SkeletonParts.Of(ref parts, this, skeletonDataAsset);
-
-        public Skeleton skeleton => Parts.skeleton;
-        public Spine.AnimationState state => Parts.state;
-        public Spine.AnimationState AnimationState => Parts.state;
-
-        /// <summary>Builds a new skeleton and state from skeletonDataAsset (always when overwrite).</summary>
-        public void Initialize(bool overwrite)
-        {
-            if (overwrite) parts = null;
-            _ = Parts;
-        }
-
-        public virtual void Update()
-        {
-            Parts.state.Update(Time.deltaTime);
-        }
-    }
-
-    public class SkeletonGraphic : MonoBehaviour
-    {
-        public SkeletonDataAsset skeletonDataAsset;
-        [NonSerialized] SkeletonParts parts;
-
-        public SkeletonDataAsset SkeletonDataAsset { set => skeletonDataAsset = value; }
 
         SkeletonParts Parts => SkeletonParts.Of(ref parts, this, skeletonDataAsset);
 
@@ -89,6 +65,17 @@ namespace Spine.Unity
         {
             Parts.state.Update(Time.deltaTime);
         }
+    }
+
+    public class SkeletonAnimation : SkeletonComponent
+    {
+        public Skeleton skeleton => Skeleton;
+        public Spine.AnimationState state => AnimationState;
+    }
+
+    public class SkeletonGraphic : SkeletonComponent
+    {
+        public SkeletonDataAsset SkeletonDataAsset { set => skeletonDataAsset = value; }
     }
 }
 
