@@ -21,7 +21,7 @@ public class Enemy17 : Enemy
         if (IsAtk)
         {
             // First delay is 1 to 4 whole seconds, since the int max is exclusive.
-            InvokeRepeating("Attack", Random.Range(1, 5), 0);
+            InvokeRepeating("Attack", Random.Range(1, 5), 3);
         }
     }
 

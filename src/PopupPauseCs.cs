@@ -125,6 +125,7 @@ public class PopupPauseCs : MonoBehaviour
             _music = true;
             PlayerPrefs.SetInt("Music", 1);
             BtnMusic.sprite = MusicOn;
+            SoundController.Ins.Backgound.volume = 1;
             SoundController.Ins.Backgound.Play();
         }
     }

@@ -37,6 +37,7 @@ public class SettingCs : MonoBehaviour
             _music = true;
             BtnMusic.sprite = MusicOn;
             // Reapplies the saved music state on every enable.
+            SoundController.Ins.Backgound.volume = 1;
             SoundController.Ins.Backgound.Play();
         }
         else
@@ -90,6 +91,7 @@ SoundController.Ins.PlaySound(SoundController.Ins.ClickBtnUi);
             _music = true;
             PlayerPrefs.SetInt("Music", 1);
             BtnMusic.sprite = MusicOn;
+            SoundController.Ins.Backgound.volume = 1;
             SoundController.Ins.Backgound.Play();
         }
         SoundController.Ins.PlaySound(SoundController.Ins.ClickBtnUi);

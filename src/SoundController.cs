@@ -165,7 +165,7 @@ public class SoundController : MonoBehaviour
 
     }
 
-    public void PlaySound(AudioClip clip, float volume = 0)
+    public void PlaySound(AudioClip clip, float volume = 1)
     {
         // Every source checked gets the new volume, including busy ones it skips over.
         foreach (var source in Sources)

@@ -69,8 +69,10 @@ public class FlowTests
         Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("Sound", 1));
 
-        TestGame.Run("tap PnPause/BtnMusic", "tap PnPause/BtnSound");
+        // Restart starts a track while music is off; music on plays it at full volume.
+        TestGame.Run("tap PnPause/BtnRestart", "wait 3", "tap BtnPause", "tap PnPause/BtnMusic", "tap PnPause/BtnSound");
         Assert.True(SoundController.Ins.Backgound.isPlaying);
+        Assert.Equal(1f, SoundController.Ins.Backgound.volume);
         Assert.Equal(1, PlayerPrefs.GetInt("Sound", 0));
     }
 

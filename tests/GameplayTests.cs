@@ -102,6 +102,7 @@ public class GameplayTests
         Quiet(0, ("IdPet", 3));
         Enemy e = Pool.CreateEnemySingle(EName.E1, 13, EndFlyStyle.Unmoved, 1, new Vector3(0, -6));
         e.IsAtk = true;
+        Pool.CreateEnemySingle(EName.E17, 13, EndFlyStyle.Unmoved, 1, new Vector3(0, -6)).IsAtk = true;
         Enemy mb = Pool.CreateEnemySingle(EName.MB1, 41, EndFlyStyle.Unmoved, 3, new Vector3(0, 3));
         Assert.True(Mng.HpMiniBoss.activeSelf);
         TestGame.Run("wait 3");
@@ -110,6 +111,7 @@ public class GameplayTests
         Assert.True(mb.transform.position.y > 3.5f, "patrols from where it stood");
         Assert.True(Until(() => Live(Pool.LstGEBullet[10]).Any(), 2), "the miniboss fires its skill");
         Assert.Contains(Live(Pool.LstGEBullet[0]), b => b.position.y < -3);
+        Assert.True(Pool.LstGEBullet[26].childCount > 0, "Enemy17 repeats its attack");
         // The craft rises into the miniboss's line: the bar follows its HP down to its death.
         TestGame.Run("press 960 540", "move 960 864");
         Assert.True(Until(() => mb.Hp < mb.MaxHp, 5));

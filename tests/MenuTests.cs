@@ -276,6 +276,7 @@ public class MenuTests
         Transform music = TestGame.Go("Home/Setting/BtnMusic").transform;
         Transform sound = TestGame.Go("Home/Setting/BtnSound").transform;
         TestGame.Run("tap BtnSetting", "wait 0.4");
+        Assert.Equal(1f, Playing("ClickBtnUi").volume);
         Assert.Equal(gear + new Vector3(0, -1), music.position);
         Assert.Equal(gear + new Vector3(0, -2), sound.position);
 
@@ -286,12 +287,15 @@ public class MenuTests
         Assert.True(Music.isPlaying);
         Assert.Equal("MusicOn", Sprite("Home/Setting/BtnMusic"));
 
-        TestGame.Run("tap BtnSound", "tap BtnSetting", "wait 0.6");
+        TestGame.Run("tap BtnSound", "tap BtnMusic", "tap BtnSetting", "wait 0.6");
         Assert.Equal("SoundOff", Sprite("Home/Setting/BtnSound"));
         Assert.Equal(gear, music.position);
         Assert.Equal(gear, sound.position);
         TestGame.Run("tap BtnStart");
         Assert.Equal(0f, Playing("ClickBtnUi").volume);
+        // The shop's track started while music was off; music on in the shop's settings plays it at full volume.
+        TestGame.Run("wait 2", "tap BtnShop", "wait 1", "tap Shop/BtnSetting", "tap PopupSetting/BtnMusic");
+        Assert.Equal(("Shop", true, 1f), (Music.clip.name, Music.isPlaying, Music.volume));
     }
 
     // DataController: a first start reads the defaults; saved unlocks are read back after a restart on the same prefs.
