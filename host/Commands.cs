@@ -321,7 +321,7 @@ public static class Commands
             if (e == null || !e.enabled) continue;
             n++;
             sb.Append("  enemy ").Append(e.GetType().Name).Append(" at ").Append(V(e.transform.position))
-              .Append(" health ").AppendLine(F(EnemyHealth(e)));
+              .Append(" health ").Append(F(EnemyHealth(e))).AppendLine(e is Miniboss8 m8 && m8.Laser.activeSelf ? " laser on" : "");
         }
         if (n == 0) sb.AppendLine("  no enemies");
     }

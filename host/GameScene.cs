@@ -117,6 +117,7 @@ public static class GameScene
             Make.Anim("die", 1f));
         Rigidbody2D body = go.AddComponent<Rigidbody2D>();
         body.gravityScale = 0;
+        Collider(go, Make.LayerPlayer, 0.5f);
 
         PlayerControl pc = go.AddComponent<PlayerControl>();
         PlayerMove move = go.AddComponent<PlayerMove>();
@@ -348,7 +349,14 @@ public static class GameScene
                     m7.LstPosBulletSkill1.Add(mark);
                 }
             }
-            if (e is Miniboss8 m8) m8.Laser = Make.Go("Laser", t, false);
+            if (e is Miniboss8 m8)
+            {
+                // A beam 16 units long and 0.6 wide, from the muzzle leftwards across the screen.
+                m8.Laser = Make.Go("Laser", t, false);
+                m8.Laser.transform.localPosition = new Vector3(-9.2f, 0, 0);
+                m8.Laser.transform.localScale = new Vector3(16, 0.6f, 1);
+                m8.LayerPlayer = Mask(Make.LayerPlayer);
+            }
             list.Add(e);
         }
         return list;

@@ -7,7 +7,7 @@ using Spine.Unity;
 
 public static class Make
 {
-    public const int LayerEnemy = 8, LayerEBullet = 9, LayerPBullet = 10, LayerPetBullet = 11, LayerItem = 12;
+    public const int LayerEnemy = 8, LayerEBullet = 9, LayerPBullet = 10, LayerPetBullet = 11, LayerItem = 12, LayerPlayer = 13;
 
     /// <summary>The current scene's inactive "Prefabs" holder (set by NewPrefabHolder).</summary>
     public static Transform Prefabs;

@@ -11,6 +11,7 @@ using UnityEngine;
 public class Miniboss8 : Enemy
 {
     public GameObject Laser;
+    public LayerMask LayerPlayer;
     public Vector3 OldPos;
     public override void OnEnable()
     {
@@ -20,6 +21,16 @@ public class Miniboss8 : Enemy
         Ske.AnimationState.SetAnimation(0, "idle", true);
         // The laser starts off so a pooled instance cannot come back with it on.
         Laser.SetActive(false);
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        // The craft inside the beam loses Damage a second; LaserHited lets only the shield stop it.
+        if (IsLive && Laser.activeSelf && PlayerControl.Ins.CurHealth > 0 && Physics2D.BoxCast(Laser.transform.position, Laser.transform.localScale, 0, Vector2.zero, 1, LayerPlayer).collider != null)
+        {
+            PlayerControl.Ins.LaserHited(Damage * Time.deltaTime);
+        }
     }
 
     public override void MoveAfterStand()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -141,6 +142,52 @@ public class RulesTests
         TestGame.Run("wait 1");
         Health(80);
         Assert.Empty(Live(Pool.LstGEBullet[0]));
+    }
+
+    // The beam comes on 0.4 s into attack2 for 2.5 s and burns Damage a second (50 on map 1) inside it, the shield aside.
+    [Fact]
+    public void Miniboss8sBeamBurnsTheCraftInsideItUnlessShielded()
+    {
+        Quiet(0, ("IdPet", 3));
+        Miniboss8 mb = (Miniboss8)Pool.CreateEnemySingle(EName.MB8, 41, EndFlyStyle.Unmoved, 30, Vector3.zero);
+        mb.Skill2();
+        TestGame.Run("wait 1.4");
+        Assert.InRange(Player.CurHealth, 48, 52);
+        Health(Player.CurHealth);
+        float hp = Player.CurHealth;
+        Player.IsShield = true;
+        TestGame.Run("wait 0.5");
+        Player.IsShield = false;
+        Assert.Equal(hp, Player.CurHealth);
+        // Two units above the beam's line the craft is out of it.
+        TestGame.Run("press 960 540", "move 960 756");
+        hp = Player.CurHealth;
+        TestGame.Run("wait 0.4");
+        Assert.True(mb.Laser.activeSelf);
+        Assert.Equal(hp, Player.CurHealth);
+    }
+
+    // Each boss level of the map brings its own boss, which stands and uses a skill; all eleven are met.
+    [Fact]
+    public void EachBossLevelBringsItsOwnBossWhichUsesItsSkills()
+    {
+        TestGame.Menu();
+        var bossLevels = Enumerable.Range(0, 20).Where(i => DataController.Ins.LstLvPP[i].TypeLv == 2).ToList();
+        var met = new List<EName>();
+        foreach (int idmap in bossLevels)
+        {
+            TestGame.Play(idmap, false, ("IdPet", 3));
+            Enemy boss = null;
+            string anim = "";
+            Assert.True(Until(() =>
+            {
+                boss = Pool.GEnemy.Skip((int)EName.MB1).SelectMany(Live).Select(t => t.GetComponent<Enemy>()).FirstOrDefault();
+                anim = boss?.Ske.AnimationState.GetCurrent(0)?.Animation.name ?? "";
+                return anim.Length > 0 && !anim.StartsWith("idle");
+            }, 20), "map " + (idmap + 1));
+            met.Add(boss.Name);
+        }
+        Assert.Equal(Enumerable.Range((int)EName.MB1, 11).Select(i => (EName)i), met.OrderBy(n => n));
     }
 
     [Fact]
