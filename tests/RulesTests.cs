@@ -178,16 +178,15 @@ public class RulesTests
         {
             TestGame.Play(idmap, false, ("IdPet", 3));
             Enemy boss = null;
-            string anim = "";
             Assert.True(Until(() =>
             {
                 boss = Pool.GEnemy.Skip((int)EName.MB1).SelectMany(Live).Select(t => t.GetComponent<Enemy>()).FirstOrDefault();
-                anim = boss?.Ske.AnimationState.GetCurrent(0)?.Animation.name ?? "";
+                string anim = boss?.Ske.AnimationState.GetCurrent(0)?.Animation.name ?? "";
                 return anim.Length > 0 && !anim.StartsWith("idle");
             }, 20), "map " + (idmap + 1));
             met.Add(boss.Name);
         }
-        Assert.Equal(Enumerable.Range((int)EName.MB1, 11).Select(i => (EName)i), met.OrderBy(n => n));
+        Assert.Equal(System.Enum.GetValues<EName>().Where(n => n >= EName.MB1), met.OrderBy(n => n));
     }
 
     [Fact]
