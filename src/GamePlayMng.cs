@@ -359,7 +359,8 @@ public class GamePlayMng : MonoBehaviour
 
         Seconds = 0;
         // The first call comes at once and increments Seconds, so the clock shows 00:01 straight
-        // away.
+        // away. A repeat left from an earlier round is cancelled first, so only one clock runs.
+        CancelInvoke(nameof(ChangeTxtTime));
         InvokeRepeating(nameof(ChangeTxtTime), 0, 1.0f);
 
         SkilPlayerFill.color = new Color(1, 1, 1, 1);
@@ -475,6 +476,8 @@ public class GamePlayMng : MonoBehaviour
             }else
             {
                 SkilPlayerFill.fillAmount = 1;
+                // What is left of the bonus is lost on a full gauge.
+                bonus = 0;
             }
 
             // 0.002 s is shorter than a frame at 60 fps (about 0.0167 s), so this runs about one

@@ -123,10 +123,11 @@ public class Pet1Cs : PetCs
     public override IEnumerator UltiRoutine()
     {
         if (Ske != null) Ske.AnimationState.SetAnimation(0, "ultimate", false);
-        // IsChangeUlti stops the Update fire loop for the whole ultimate, so this pet fires
-        // nothing while its shield is up.
+        // IsChangeUlti stops the Update fire loop for the 0.4 s transform; then the ultimate
+        // volleys fire while the shield is up.
         IsChangeUlti = true;
         yield return new WaitForSeconds(.4f);
+        IsChangeUlti = false;
         IsUlti = true;
 
         // The player's shield lasts from 0.4 s in until TimeUlti + 1.6 s, and is then switched off
@@ -143,7 +144,6 @@ public class Pet1Cs : PetCs
         PlayerControl.Ins.IsShield = false;
         PlayerControl.Ins.Shield.SetActive(false);
         
-        IsChangeUlti = false;
         yield return new WaitForSeconds(.5f);
         // The countdown to the next ultimate starts 0.5 s after the shield drops.
         GamePlayMng.Ins.StartCountDownPet = true;

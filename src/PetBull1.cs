@@ -43,8 +43,9 @@ public class PetBull1 : PetBulletCs
         transform.Translate(Vector3.right * Speed * Time.deltaTime);
     }
 
-    private void OnDisable()
+    public override void OnDisable()
     {
+        base.OnDisable();
         // Kills the endless loop tween and resets rotation so the next spawn starts clean.
         transform.DOKill();
         transform.rotation = Quaternion.identity;

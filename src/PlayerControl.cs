@@ -54,6 +54,8 @@ public class PlayerControl : MonoBehaviour
 
     private Coroutine magnetRoutine;
 
+    private Coroutine ultiRoutine;
+
     public bool IsHpTut;
 
     public bool IsMpTut;
@@ -68,6 +70,8 @@ public class PlayerControl : MonoBehaviour
     {
         IsPlay = false;
         Ani.skeleton.SetToSetupPose();
+        // Removed first, so a walk-in after a revive or a new enable keeps one handler.
+        Ani.AnimationState.Event -= EventAtk;
         Ani.AnimationState.Event += EventAtk;
         // The "IdGun" pref must be a valid index into LstNameGunHand1 and LstNameGunHand2.
         Ani.skeleton.SetAttachment("bumerang1", LstNameGunHand1[PlayerPrefs.GetInt("IdGun", 0)]);
@@ -113,6 +117,7 @@ public class PlayerControl : MonoBehaviour
         transform.position = new Vector3(-10, 0);
         IsEvoPet = false;
         IsMagnet = false;
+        EffMagnet.SetActive(false);
 
         IsNoHit = false;
 
@@ -171,7 +176,7 @@ public class PlayerControl : MonoBehaviour
 
     public void Ultimate()
     {
-        StartCoroutine(UltiRoutine());
+        ultiRoutine = StartCoroutine(UltiRoutine());
     }
 
     /// <summary>
@@ -213,7 +218,15 @@ public class PlayerControl : MonoBehaviour
     public IEnumerator UltiPetRoutine(float time)
     {
         GamePlayMng.Ins.BtnSkillPlayer.GetComponent<Button>().enabled = false;
-        StopCoroutine(UltiRoutine());
+        if (ultiRoutine != null)
+        {
+            // The player's own ultimate ends here, and its gun, countdown and pet button are put
+            // back as its own end would.
+            StopCoroutine(ultiRoutine);
+            GunPlayer.IsUlti = false;
+            GamePlayMng.Ins.StartCountDownPlayer = true;
+            GamePlayMng.Ins.BtnSkillPet.GetComponent<Button>().enabled = true;
+        }
         PetCtrl.Ins.IsUlti = false;
         Ani.skeleton.SetAttachment("bumerang2", null);
         IsEvoPet = true;
@@ -511,6 +524,7 @@ public class PlayerControl : MonoBehaviour
         CurHealth -= damage;
         if (CurHealth <= 0)
         {
+            CurHealth = 0;
             GamePlayMng.Ins.SetHealthBar();
             PlayerDie();
         }

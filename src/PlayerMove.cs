@@ -213,13 +213,11 @@ public class PlayerMove : MonoBehaviour {
 				}
 			}
 		}
-		else if(Input.GetTouch(0).phase == TouchPhase.Ended)
+		else if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 		{ 
-			if (EventSystem.current.IsPointerOverGameObject(Input.touches[0].fingerId) == false)
-			{
-				_isMove = false;
-				ToPosition = transform.position;
-			}
+			// A touch that ends or is cancelled stops the drag, over UI too.
+			_isMove = false;
+			ToPosition = transform.position;
 		}       
 		if (_isMove)
 		{

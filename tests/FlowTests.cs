@@ -201,6 +201,14 @@ public class FlowTests
         Assert.True(PlayerControl.Ins.transform.position.x < -6);
         TestGame.Run("wait 1.5");
         Assert.Equal(-5, PlayerControl.Ins.transform.position.x, 2);
+        // Each shot still starts one gun sound.
+        int most = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            Engine.Step();
+            most = Math.Max(most, SoundController.Ins.Sources.FindAll(s => s.isPlaying && s.clip == SoundController.Ins.G1 && s.time < 0.01f).Count);
+        }
+        Assert.Equal(1, most);
 
         Die();
         Assert.True(Open("PopupGameOver"));

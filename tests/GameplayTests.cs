@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -63,6 +64,11 @@ public class GameplayTests
         Near(PathController.Instance.Paths[8].Points[0], first.position, 0.5f);
         TestGame.Run("wait 0.5");
         Near(new Vector2(-5, 0), Craft);
+        // The manager enabled again starts its clock afresh, and only one clock runs.
+        Mng.gameObject.SetActive(false);
+        Mng.gameObject.SetActive(true);
+        TestGame.Run("wait 2.5");
+        Assert.Equal("00:03", TestGame.Get<Text>("Hud/TxtTime").text);
     }
 
     [Fact]
@@ -78,6 +84,13 @@ public class GameplayTests
         // Stunned, a 2-unit drag left gets the craft only a fraction of the way.
         TestGame.Run("wait 0.1", "press 960 540", "move 744 540", "wait 0.3", "release");
         Assert.InRange(Craft.x, 7.5f, 8.7f);
+        // On a phone, a drag that ends over a button leaves the next touch there steering nothing.
+        Application.SetPlatform(RuntimePlatform.Android);
+        TestGame.Run("wait 5", "press 960 540", "move 744 540", "wait 0.3");
+        Vector3 before = Craft;
+        EventSystem.current.PointerOverUI = true;
+        TestGame.Run("release", "press 1500 300", "move 1500 800", "wait 0.3");
+        Near(before, Craft);
     }
 
     [Fact]
@@ -175,6 +188,15 @@ public class GameplayTests
         TestGame.Run("tap BtnSkillPlayer", "wait 1");
         Assert.Equal(0, Mng.SkilPlayerFill.fillAmount);
         Assert.NotEmpty(Live(Pool.GPBulletUlti[0]));
+        // The dragon's skill ends the player's ultimate at once; the gauge then refills and the pet button works again.
+        Quiet(0, ("IdPet", 2));
+        TestGame.Run("key A", "wait 0.2", "key S", "wait 0.5");
+        Assert.Equal("ultimatepet3-mix", Player.Ani.AnimationState.GetCurrent(1).Animation.name);
+        Assert.False(GunPlayerCs.Ins.IsUlti);
+        TestGame.Run("wait 5");
+        Assert.Equal("attack-mix", Player.Ani.AnimationState.GetCurrent(1).Animation.name);
+        Assert.InRange(Mng.SkilPlayerFill.fillAmount, 0.4f, 0.7f);
+        Assert.True(Mng.BtnSkillPet.GetComponent<Button>().enabled);
     }
 
     [Theory]
@@ -197,6 +219,8 @@ public class GameplayTests
         {
             case 0:
                 Assert.True(Player.IsShield && Player.Shield.activeSelf);
+                // The ultimate's volleys leave the pet while the shield is up.
+                Assert.True(Until(() => Live(Pool.GPetBullet[0]).Any(b => Vector2.Distance(b.position, pet.PosBull.position) < 1), 0.5f));
                 break;
             case 1:
                 Assert.Contains(shots, b => Mathf.Round(b.eulerAngles.z) % 360 != 0);
