@@ -42,7 +42,8 @@ public class ItemPetCs : MonoBehaviour
     public void LoadInfo(int id)
 	{
 		this.Id = id;
-		
+		// The skeleton is built again for this id, as on enable.
+		OnEnable();
 		this.TxtName.text = MenuController.Ins.PetName[Id];
 		this.TxtDmg.text = DataController.Ins.LstPetPP[Id].DmgNormal.ToString();
 

@@ -83,11 +83,13 @@ public class LevelItemCs : MonoBehaviour
             if (DataController.Ins.LstLvPP[Id].TypeLv == 2)
             {
                 ImgLv.sprite = SelectLevelGroup.Ins.LvBoss;
+                Riu.SetActive(false);
                 Skull.SetActive(false);
             }
             else
             {
                 ImgLv.sprite = SelectLevelGroup.Ins.lvLock;
+                Riu.SetActive(false);
                 Skull.SetActive(false);
             }
         }

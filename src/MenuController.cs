@@ -106,6 +106,7 @@ public class MenuController : MonoBehaviour
         TxtNotEnoughCoin.gameObject.SetActive(true);
         TxtNotEnoughCoin.color = Color.white;
         TxtNotEnoughCoin.transform.DOKill();
+        TxtNotEnoughCoin.DOKill();
         TxtNotEnoughCoin.rectTransform.anchoredPosition = Vector2.zero;
         // Moves up one world unit over 1 s, then fades out over 0.5 s and hides.
         TxtNotEnoughCoin.transform.DOMove(TxtNotEnoughCoin.transform.position + new Vector3(0, 1), 1).OnComplete(()=>{

@@ -69,10 +69,11 @@ public class PopupPauseCs : MonoBehaviour
         yield return new WaitForSecondsRealtime(0.05f);
 
         // Layer2 starts tilted to -10 degrees so the looping yoyo swings it between -10 and 10.
+        Layer2.transform.DOKill();
         Layer2.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -10));
 
         // The endless rotation begins only after Layer2 lands; it keeps running until killed, and
-        // the open, resume and close paths each start another one.
+        // the open, resume and close paths each kill the last one before they start another.
         Layer2.transform.DOMove(new Vector3(0, 1.5f), 0.5f).SetEase(Ease.OutBounce).SetUpdate(true).OnComplete(() =>
         {
             Layer2.transform.DORotate(new Vector3(0, 0, 10), 1f).
@@ -198,6 +199,7 @@ public class PopupPauseCs : MonoBehaviour
 
         yield return new WaitForSecondsRealtime(0.1f);
 
+        Layer2.transform.DOKill();
         Layer2.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -10));
 
         Layer2.transform.DOMove(new Vector3(0, -7), 0.5f).SetEase(Ease.OutBounce).SetUpdate(true).OnComplete(() =>
@@ -236,6 +238,7 @@ public class PopupPauseCs : MonoBehaviour
 
         yield return new WaitForSecondsRealtime(0.1f);
 
+        Layer2.transform.DOKill();
         Layer2.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -10));
 
         Layer2.transform.DOMove(new Vector3(0, -7), 0.5f).SetEase(Ease.OutBounce).SetUpdate(true).OnComplete(() =>

@@ -56,6 +56,9 @@ public class PopupRevive : MonoBehaviour
     }
     public void BtnVideoOnclick()
     {
+        // The countdown, and the opening that would start it, stop while the ad plays.
+        StopAllCoroutines();
+        Layer3.transform.DOKill();
         // Rewarded ads are only tried on Android; other platforms, or an ad that is not ready,
         // revive straight away.
         if (Application.platform == RuntimePlatform.Android)
@@ -98,6 +101,8 @@ public class PopupRevive : MonoBehaviour
     }
     IEnumerator ShowAnimOpen()
     {
+        // The swing left from an earlier opening is killed before a new one starts.
+        Layer3.transform.DOKill();
         Layer1.transform.position = new Vector3(0, -5);
         Layer2.transform.position = new Vector3(0, -5);
         Layer3.transform.position = new Vector3(0, -5);

@@ -167,17 +167,16 @@ public class SoundController : MonoBehaviour
 
     public void PlaySound(AudioClip clip, float volume = 1)
     {
-        // Every source checked gets the new volume, including busy ones it skips over.
         foreach (var source in Sources)
         {
-            // "Sound" defaults to 1, which means on. When it is off, the clip still plays at
-            // volume 0.
-            if (PlayerPrefs.GetInt("Sound", 1) == 1) source.volume = volume;
-            else
-                source.volume = 0;
             // The first idle source is reused, and the method returns once the clip starts.
             if (!source.isPlaying)
             {
+                // "Sound" defaults to 1, which means on. When it is off, the clip still plays at
+                // volume 0. Busy sources keep their own volume.
+                if (PlayerPrefs.GetInt("Sound", 1) == 1) source.volume = volume;
+                else
+                    source.volume = 0;
                 source.clip = clip;
                 source.Play();
                 return;

@@ -235,6 +235,9 @@ public class MenuTests
         Assert.True(DataController.Ins.LstPetPP[0].IsEquiped && !DataController.Ins.LstPetPP[1].IsEquiped);
         Assert.True(Shown("Pet0/ImgEquiped"));
         Assert.Same(MenuController.Ins.LstPet[0], TestGame.Get<Spine.Unity.SkeletonGraphic>("Shop/SkePet").skeletonDataAsset);
+        // A shown card loaded with another id draws that pet beside its name.
+        ShopPetCs.Ins.LstPet[0].LoadInfo(3);
+        Assert.Same(MenuController.Ins.LstPet[3], ShopPetCs.Ins.LstPet[0].SkePet.skeletonDataAsset);
     }
 
     // Job 7: tabs switch the card groups, Settings opens its popup, Back returns to the map; Start shows only after game over's Shop.

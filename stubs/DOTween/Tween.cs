@@ -177,14 +177,11 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
-        // A tween counts for a target when it is on that very object, or one of the two is the
-        // Transform of the other's GameObject (DOKill on a transform reaches its Text's DOColor).
+        // A tween counts for a target only when it is on that very object: DOKill on a transform
+        // leaves its Text's DOColor running, as in DOTween.
         static bool Matches(Tween t, object target)
         {
-            if (ReferenceEquals(t.target, target)) return true;
-            if (t.target is Component a && target is Component b && a != null && b != null)
-                return (a is Transform && ReferenceEquals(a, b.transform)) || (b is Transform && ReferenceEquals(b, a.transform));
-            return false;
+            return ReferenceEquals(t.target, target);
         }
 
         internal static int ForTarget(object target, Action<Tween> act)
