@@ -141,8 +141,7 @@ public class Miniboss8 : Enemy
 
     IEnumerator SpawnBulletSkill2()
     {
-        // The laser stays on for 2.5 seconds; StopAllCoroutines on death can stop this before it
-        // turns the laser off.
+        // The laser stays on for 2.5 seconds; a death before then turns it off in EnemyDie.
         Laser.SetActive(true);
         yield return new WaitForSeconds(2.5f);
         Laser.SetActive(false);
@@ -155,6 +154,7 @@ public class Miniboss8 : Enemy
             IsLive = false;
             CancelInvoke();
             StopAllCoroutines();
+            Laser.SetActive(false);
             transform.DOKill();
             SpawnItemMiniBoss();
             if (!IsChild)

@@ -94,6 +94,14 @@ public class RulesTests
         Pool.BulletEnemyHitBomb();
         Pool.GetEBullet(0, new Vector2(3, 2), Vector3.left, false);
         Assert.Equal(2, Pool.LstGEBullet[0].childCount);
+        // Reused once more, the enemy fires one bullet an attack, as a new one does.
+        Pool.BulletEnemyHitBomb();
+        e.gameObject.SetActive(false);
+        Assert.Same(e, Pool.CreateEnemySingle(EName.E1, 12, EndFlyStyle.Unmoved, 1, new Vector3(0, 3)));
+        TestGame.Run("wait 0.2");
+        ((Enemy1)e).Attack();
+        TestGame.Run("wait 0.4");
+        Assert.Single(Live(Pool.LstGEBullet[0]));
     }
 
     [Fact]
