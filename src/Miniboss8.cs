@@ -27,7 +27,7 @@ public class Miniboss8 : Enemy
     {
         base.Update();
         // The craft inside the beam loses Damage a second; LaserHited lets only the shield stop it.
-        if (IsLive && Laser.activeSelf && PlayerControl.Ins.CurHealth > 0 && Physics2D.BoxCast(Laser.transform.position, Laser.transform.localScale, 0, Vector2.zero, 1, LayerPlayer).collider != null)
+        if (Laser.activeSelf && PlayerControl.Ins.CurHealth > 0 && Physics2D.BoxCast(Laser.transform.position, Laser.transform.localScale, 0, Vector2.zero, 1, LayerPlayer).collider != null)
         {
             PlayerControl.Ins.LaserHited(Damage * Time.deltaTime);
         }
