@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 18-24: pause, win, lose and revive, the first-run tutorial, scrolling, sound and ads.
+// Pause, win, lose and revive, the first-run tutorial, scrolling, sound and ads.
 public class FlowTests
 {
     static bool Open(string name) => TestGame.Go(name).activeInHierarchy;

@@ -63,7 +63,7 @@ public class MenuTests
         return output.ToString();
     }
 
-    // Job 1: the bar fills in random steps of 0.05 to 0.15 while Loading shows, then Home opens with its music.
+    // The bar fills in random steps of 0.05 to 0.15 while Loading shows, then Home opens with its music.
     [Fact]
     public void LoadingBarFillsInStepsThenHomeShows()
     {
@@ -90,7 +90,7 @@ public class MenuTests
         Assert.Equal("Home", Music.clip.name);
     }
 
-    // Job 2: Start slides Home off to the right over the opened map, which then plays the map music.
+    // Start slides Home off to the right over the opened map, which then plays the map music.
     [Fact]
     public void HomeStartSlidesHomeAwayAndOpensTheMap()
     {
@@ -105,7 +105,7 @@ public class MenuTests
         Assert.True(Music.isPlaying);
     }
 
-    // Job 3: each level button shows its state; a locked level changes nothing; an unlocked one saves the choice and plays.
+    // Each level button shows its state; a locked level changes nothing; an unlocked one saves the choice and plays.
     [Fact]
     public void LevelMapShowsLevelStatesAndOnlyUnlockedLevelsStart()
     {
@@ -135,7 +135,7 @@ public class MenuTests
         Assert.Equal((1, 6, 5), (PlayerPrefs.GetInt("Stage"), PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("Idmap")));
     }
 
-    // Job 3: Shop opens the shop; the arrow swaps the stage name and background; More and Rate open the store; Back brings Home and the banner.
+    // Shop opens the shop; the arrow swaps the stage name and background; More and Rate open the store; Back brings Home and the banner.
     [Fact]
     public void MapButtonsOpenShopStageStoreAndHome()
     {
@@ -161,7 +161,7 @@ public class MenuTests
         Assert.True(Advertisements.Instance.IsBannerShown);
     }
 
-    // Job 4: a coin buy goes through the confirm popup and equips after the unlock show; too few coins warns; equip; video unlock.
+    // A coin buy goes through the confirm popup and equips after the unlock show; too few coins warns; equip; video unlock.
     [Fact]
     public void WeaponShopBuysEquipsAndUnlocksByVideo()
     {
@@ -197,7 +197,7 @@ public class MenuTests
         Assert.Equal(700, PlayerPrefs.GetInt("Coin"));
     }
 
-    // Job 5: an outfit is bought with coins at once, and equipping one shows its HP.
+    // An outfit is bought with coins at once, and equipping one shows its HP.
     [Fact]
     public void OutfitShopBuysAtOnceAndEquipShowsItsHp()
     {
@@ -217,7 +217,7 @@ public class MenuTests
         Assert.Equal("100", Text("Info/TxtHp"));
     }
 
-    // Job 6: a pet is bought through the confirm popup and equipped after its show; equip switches the preview pet.
+    // A pet is bought through the confirm popup and equipped after its show; equip switches the preview pet.
     [Fact]
     public void PetShopBuysThroughConfirmAndEquips()
     {
@@ -240,7 +240,7 @@ public class MenuTests
         Assert.Same(MenuController.Ins.LstPet[3], ShopPetCs.Ins.LstPet[0].SkePet.skeletonDataAsset);
     }
 
-    // Job 7: tabs switch the card groups, Settings opens its popup, Back returns to the map; Start shows only after game over's Shop.
+    // Tabs switch the card groups, Settings opens its popup, Back returns to the map; Start shows only after game over's Shop.
     [Fact]
     public void ShopTabsSettingsBackAndStartAfterGameOver()
     {
@@ -270,7 +270,7 @@ public class MenuTests
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
-    // Job 8: the gear slides music and sound out and back; music off and on stops and plays it; sound off plays effects at volume 0.
+    // The gear slides music and sound out and back; music off and on stops and plays it; sound off plays effects at volume 0.
     [Fact]
     public void SettingsToggleMusicAndSoundAndSlideOpenAndShut()
     {
