@@ -110,13 +110,13 @@ public class Boss2Cs : Enemy
 
     public void StopFly()
     {
-        DG.Tweening.ShortcutExtensions.DOPause(transform);
+        transform.DOPause();
         Ske.AnimationState.SetAnimation(0, "idle1", true);
     }
 
     public void FlyContinue()
     {
-        DG.Tweening.ShortcutExtensions.DOPlay(transform);
+        transform.DOPlay();
         Ske.AnimationState.SetAnimation(0, "idle2", true);
     }
 
@@ -227,7 +227,7 @@ public class Boss2Cs : Enemy
             CancelInvoke();
             StopAllCoroutines();
             // Kills the path tween without completing it, leaving the boss where it died.
-            DG.Tweening.ShortcutExtensions.DOKill(transform, false);
+            transform.DOKill(false);
             SpawnItem();
             if (!IsChild)
             {

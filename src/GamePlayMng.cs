@@ -68,7 +68,7 @@ public class GamePlayMng : MonoBehaviour
 
         TxtLevel.text = "Level: " + (PlayerPrefs.GetInt("Idmap", 0)+1);
         ResetGameplay();
-        AdsManager.Ins.HideBanner(); ;
+        AdsManager.Ins.HideBanner();
         if (PlayerPrefs.GetInt("Tutorial", 0) == 0)
         {
             // These Invoke delays run on scaled time. ShowTutPet sets timeScale to 0, so the 15 s
@@ -302,8 +302,7 @@ public class GamePlayMng : MonoBehaviour
             {
                 // Range(0, 100) returns 0..99, so values below 30 give a 30% chance. The end popup
                 // is passed as the ad's callback so it opens after the ad closes.
-                int num = Random.Range(0, 100);
-                if (num < 30)
+                if (Random.Range(0, 100) < 30)
                 {
                     Advertisements.Instance.ShowInterstitial(ShowEnd2);
                 }
@@ -492,8 +491,7 @@ public class GamePlayMng : MonoBehaviour
         {
             if (Advertisements.Instance.IsInterstitialAvailable())
             {
-                int num = Random.Range(0, 100);
-                if (num < 30)
+                if (Random.Range(0, 100) < 30)
                 {
                     Advertisements.Instance.ShowInterstitial(Pause2);
                 }

@@ -100,7 +100,7 @@ public class MapManager : MonoBehaviour
     IEnumerator CreatWave(TurnInfor wave)
     {
         // Shows the 0-based turn index.
-        GamePlayMng.Ins.TxtWave.text = (turn).ToString();
+        GamePlayMng.Ins.TxtWave.text = turn.ToString();
         // Each wave's delay counts from when the previous wave began spawning, not from when its
         // enemies finished, because spawning runs in its own coroutine.
         yield return new WaitForSeconds(wave.TimeCreatTurn);
@@ -148,7 +148,7 @@ public class MapManager : MonoBehaviour
             float timeSpeed = 1f;
             foreach (EnemyProperties enemy in turn.EProperties)
             {
-                Enemy enemyObj = PoolManager.Instance.CreateEnemySingle(enemy.Name, turn.IdPath, turn.EndFlyStyle, turn.TurnDuration, (Vector3)enemy.StartPos, turn.Overturned, turn.Join);
+                Enemy enemyObj = PoolManager.Instance.CreateEnemySingle(enemy.Name, turn.IdPath, turn.EndFlyStyle, turn.TurnDuration, enemy.StartPos, turn.Overturned, turn.Join);
                 enemyObj.Wave = turn.TurnId;
                 enemyObj.Tweener.timeScale = timeSpeed;
                 enemyObj.IsAtk = enemy.IsAtk;

@@ -367,7 +367,6 @@ public class PoolManager : MonoBehaviour
         {
             Temp = Instantiate(PBullet[id]).gameObject;
             Temp.transform.SetParent(GPBullet[id]);
-            Temp.name = Temp.name;
         }
         // Position and rotation are set after activation, so OnEnable code on the bullet sees its
         // previous transform.
@@ -391,7 +390,6 @@ public class PoolManager : MonoBehaviour
         {
             Temp = Instantiate(PBulletUlti[id]).gameObject;
             Temp.transform.SetParent(GPBulletUlti[id]);
-            Temp.name = Temp.name;
         }
         Temp.transform.position = pos;
         Temp.transform.rotation = Quaternion.Euler(rot);
@@ -413,7 +411,6 @@ public class PoolManager : MonoBehaviour
         {
             Temp = Instantiate(PBullet[id]).gameObject;
             Temp.transform.SetParent(GPBullet[id]);
-            Temp.name = Temp.name;
         }
         Temp.transform.position = pos;
         // The bullet needs a PBulletCs component; direction is computed after the position is set
@@ -436,7 +433,6 @@ public class PoolManager : MonoBehaviour
         {
             Temp = Instantiate(PetBullet[id]).gameObject;
             Temp.transform.SetParent(GPetBullet[id]);
-            Temp.name = Temp.name;
         }
         Temp.transform.position = pos;
         Temp.transform.rotation = Quaternion.Euler(rot);
@@ -461,7 +457,6 @@ public class PoolManager : MonoBehaviour
         {
             Temp = Instantiate(PetBullet[id]).gameObject;
             Temp.transform.SetParent(GPetBullet[id]);
-            Temp.name = Temp.name;
         }
         Temp.transform.position = pos;
         Temp.transform.rotation = rotate;
@@ -486,7 +481,6 @@ public class PoolManager : MonoBehaviour
         {
             temp = Instantiate(LstEBullet[id]).gameObject;
             temp.transform.SetParent(LstGEBullet[id]);
-            temp.name = temp.name;
         }
         temp.transform.position = pos;
         temp.GetComponent<EBulletCs>().DirectionMath(tar, isTarget);
@@ -508,7 +502,6 @@ public class PoolManager : MonoBehaviour
         {
             temp = Instantiate(LstEBullet[id]).gameObject;
             temp.transform.SetParent(LstGEBullet[id]);
-            temp.name = temp.name;
         }
         temp.transform.position = pos;
         temp.transform.rotation = rotate;
@@ -530,7 +523,6 @@ public class PoolManager : MonoBehaviour
         {
             temp = Instantiate(LstEBullet[id]).gameObject;
             temp.transform.SetParent(LstGEBullet[id]);
-            temp.name = temp.name;
         }
         temp.transform.position = pos;
         temp.transform.rotation = rotate;
@@ -558,7 +550,6 @@ public class PoolManager : MonoBehaviour
         {
             temp = Instantiate(LstItem[id]).gameObject;
             temp.transform.SetParent(LstGItem[id]);
-            temp.name = temp.name;
         }
         temp.transform.position = pos;
         // Items on the right half, x >= 0, drift left by up to 0.2 per unit down, and those on the
@@ -593,7 +584,6 @@ public class PoolManager : MonoBehaviour
         {
             temp = Instantiate(prefab).gameObject;
             temp.transform.SetParent(group);
-            temp.name = temp.name;
         }
         temp.transform.position = pos;
     }
