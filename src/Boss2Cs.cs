@@ -102,8 +102,8 @@ public class Boss2Cs : Enemy
     public override void MoveAfterStand()
     {
         int rand = Random.Range(22, 25);
-        var pointTrange = PathController.Instance.Paths[rand].Points.Select(s => s + new Vector3(-(PathController.Instance.Paths[rand].Points[0].x - transform.position.x), -(PathController.Instance.Paths[rand].Points[0].y - transform.position.y), 0)).ToArray();
-        FlyPingpong(pointTrange, 8, false);
+        var path = PathController.Instance.Paths[rand].Points.Select(s => s + new Vector3(-(PathController.Instance.Paths[rand].Points[0].x - transform.position.x), -(PathController.Instance.Paths[rand].Points[0].y - transform.position.y), 0)).ToArray();
+        FlyPingpong(path, 8, false);
         // First attack after one second, then every five seconds until EnemyDie cancels it.
         InvokeRepeating(nameof(Attack), 1, 5);
     }

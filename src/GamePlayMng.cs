@@ -86,11 +86,11 @@ public class GamePlayMng : MonoBehaviour
     {
         // Range(0, 2) returns 0 or 1. All four lists need at least two sprites, and the shared
         // index keeps the layers from the same set.
-        int num = Random.Range(0, 2);
-        LayerBg1.texture = LstLayerBg1[num].texture;
-        LayerBg2.texture = LstLayerBg2[num].texture;
-        LayerBg3.texture = LstLayerBg3[num].texture;
-        LayerBg4.texture = LstLayerBg4[num].texture;
+        int idBg = Random.Range(0, 2);
+        LayerBg1.texture = LstLayerBg1[idBg].texture;
+        LayerBg2.texture = LstLayerBg2[idBg].texture;
+        LayerBg3.texture = LstLayerBg3[idBg].texture;
+        LayerBg4.texture = LstLayerBg4[idBg].texture;
     }
 
     public void SetTutorial()

@@ -211,9 +211,9 @@ public class GunPlayerCs : MonoBehaviour
         {
             // Casts a radius-7 circle from the middle muzzle. A hit sends a homing bullet at that
             // enemy; otherwise a random angle from -20 to 19 degrees.
-            var box = Physics2D.CircleCast(LstPos[1].position, 7, Vector2.one, 1, LayerEnemy);
-            if (box.collider != null)
-                Pool.GetPBulletTar(IdGun, LstPos[1].position, box.collider.transform.position, true);
+            var hit = Physics2D.CircleCast(LstPos[1].position, 7, Vector2.one, 1, LayerEnemy);
+            if (hit.collider != null)
+                Pool.GetPBulletTar(IdGun, LstPos[1].position, hit.collider.transform.position, true);
             else
                 Pool.GetBulletUlti(IdGun, LstPos[1].position,
                     new  Vector3(0, 0, Random.Range(-20, 20)));

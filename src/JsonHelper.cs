@@ -13,16 +13,16 @@ public static class JsonHelper
         // JSON without an Items field yields an Items value of null.
         return wrapper.Items;
     }
-    public static string ToJson<T>(List<T> array)
+    public static string ToJson<T>(List<T> list)
     {
         Wrapper<T> wrapper = new Wrapper<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper);
     }
-    public static string ToJson<T>(List<T> array, bool prettyPrint)
+    public static string ToJson<T>(List<T> list, bool prettyPrint)
     {
         Wrapper<T> wrapper = new Wrapper<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper, prettyPrint);
     }
     [System.Serializable]
@@ -41,16 +41,16 @@ public static class JsonHelper
         Wrapper1<T> wrapper = JsonUtility.FromJson<Wrapper1<T>>(json);
         return wrapper.Items;
     }
-    public static string ToJson1<T>(List<T> array)
+    public static string ToJson1<T>(List<T> list)
     {
         Wrapper1<T> wrapper = new Wrapper1<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper);
     }
-    public static string ToJson1<T>(List<T> array, bool prettyPrint)
+    public static string ToJson1<T>(List<T> list, bool prettyPrint)
     {
         Wrapper1<T> wrapper = new Wrapper1<T>();
-        wrapper.Items = array;
+        wrapper.Items = list;
         return JsonUtility.ToJson(wrapper, prettyPrint);
     }
     [System.Serializable]

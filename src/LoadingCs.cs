@@ -17,7 +17,7 @@ public class LoadingCs : MonoBehaviour
     void OnEnable()
     {
         LoadingFill.fillAmount = 0;
-        StartCoroutine(LoadingRoutinre());
+        StartCoroutine(LoadingRoutine());
         StartCoroutine(WaitSound());
     }
     IEnumerator WaitSound()
@@ -28,7 +28,7 @@ public class LoadingCs : MonoBehaviour
     }
 
 
-    IEnumerator LoadingRoutinre()
+    IEnumerator LoadingRoutine()
     {
         yield return new WaitForSeconds(0.1f);
 

@@ -122,19 +122,19 @@ public class MapManager : MonoBehaviour
     }
 
     //Tạo ra kẻ địch
-    IEnumerator CreatEnemies(TurnInfor turn)
+    IEnumerator CreatEnemies(TurnInfor wave)
     {
         // Herd spawns every enemy at the turn's shared path position. Single uses each enemy's own
         // StartPos. Frequency is the number of seconds between spawns.
-        if (turn.FlyStyle == FlyStyle.Herd)
+        if (wave.FlyStyle == FlyStyle.Herd)
         {
-            WaitForSeconds wait = new WaitForSeconds(turn.Frequency);
+            WaitForSeconds wait = new WaitForSeconds(wave.Frequency);
 
-            foreach (EnemyProperties enemy in turn.EProperties)
+            foreach (EnemyProperties enemy in wave.EProperties)
             {
                 float timeSpeed = 1f;
-                Enemy enemyObj = PoolManager.Instance.CreateEnemyHerd(enemy.Name, turn.IdPath, turn.EndFlyStyle, turn.TurnDuration, turn.PathPosVector3, turn.Overturned, turn.Join);
-                enemyObj.Wave = turn.TurnId;
+                Enemy enemyObj = PoolManager.Instance.CreateEnemyHerd(enemy.Name, wave.IdPath, wave.EndFlyStyle, wave.TurnDuration, wave.PathPosVector3, wave.Overturned, wave.Join);
+                enemyObj.Wave = wave.TurnId;
                 enemyObj.Tweener.timeScale = timeSpeed;
                 enemyObj.IsAtk = enemy.IsAtk;
                 enemyObj.IsChild = false;
@@ -142,14 +142,14 @@ public class MapManager : MonoBehaviour
                 yield return wait;
             }
         }
-        else if (turn.FlyStyle == FlyStyle.Single)
+        else if (wave.FlyStyle == FlyStyle.Single)
         {
-            WaitForSeconds wait = new WaitForSeconds(turn.Frequency);
+            WaitForSeconds wait = new WaitForSeconds(wave.Frequency);
             float timeSpeed = 1f;
-            foreach (EnemyProperties enemy in turn.EProperties)
+            foreach (EnemyProperties enemy in wave.EProperties)
             {
-                Enemy enemyObj = PoolManager.Instance.CreateEnemySingle(enemy.Name, turn.IdPath, turn.EndFlyStyle, turn.TurnDuration, enemy.StartPos, turn.Overturned, turn.Join);
-                enemyObj.Wave = turn.TurnId;
+                Enemy enemyObj = PoolManager.Instance.CreateEnemySingle(enemy.Name, wave.IdPath, wave.EndFlyStyle, wave.TurnDuration, enemy.StartPos, wave.Overturned, wave.Join);
+                enemyObj.Wave = wave.TurnId;
                 enemyObj.Tweener.timeScale = timeSpeed;
                 enemyObj.IsAtk = enemy.IsAtk;
                 enemyObj.IsChild = false;

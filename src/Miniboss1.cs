@@ -86,13 +86,13 @@ public class Miniboss1 : Enemy
     public override void MoveAfterStand()
     {
         // The int max is exclusive, so this always picks path 22.
-        int ran = Random.Range(22, 23);
+        int id = Random.Range(22, 23);
         // Moves the path so its first point sits on the boss. For example, a first point at (5,2)
         // with the boss at (1,1) subtracts (4,1) from every point.
-        var vt = PathController.Instance.Paths[ran].Points.Select(s =>
-            s + new Vector3(-(PathController.Instance.Paths[ran].Points[0].x - transform.position.x),
-                -(PathController.Instance.Paths[ran].Points[0].y - transform.position.y), 0)).ToArray();
-        FlyPingpong(vt, 8, false);
+        var path = PathController.Instance.Paths[id].Points.Select(s =>
+            s + new Vector3(-(PathController.Instance.Paths[id].Points[0].x - transform.position.x),
+                -(PathController.Instance.Paths[id].Points[0].y - transform.position.y), 0)).ToArray();
+        FlyPingpong(path, 8, false);
         // Attacks every 5 s, starting 1 s after the patrol begins; EnemyDie cancels the repeat.
         InvokeRepeating("Attack", 1, 5);
     }

@@ -41,15 +41,15 @@ public class Miniboss10 : Enemy
 
     public override void MoveAfterStand()
     {
-        int a = Random.Range(22, 25);
+        int id = Random.Range(22, 25);
         // Path points are shifted by the offset between the path's first point and the boss, so
         // the path starts where the boss is. Example: first point (5,2), boss at (3,1) gives a
         // shift of (-2,-1). Random.Range(22, 25) picks path 22, 23 or 24.
-        Vector3[] p = PathController.Instance.Paths[a].Points.ToArray()
+        Vector3[] path = PathController.Instance.Paths[id].Points.ToArray()
             .Select(s => s + new Vector3(
-                -(PathController.Instance.Paths[a].Points[0].x - transform.position.x),
-                -(PathController.Instance.Paths[a].Points[0].y - transform.position.y), 0)).ToArray();
-        FlyPingpong(p, 8f);
+                -(PathController.Instance.Paths[id].Points[0].x - transform.position.x),
+                -(PathController.Instance.Paths[id].Points[0].y - transform.position.y), 0)).ToArray();
+        FlyPingpong(path, 8f);
         // Attacks start 1 second after the path begins and repeat every 4 seconds until EnemyDie
         // cancels them.
         InvokeRepeating("RandomSkill", 1, 4);

@@ -90,10 +90,10 @@ public class Miniboss2 : Enemy
     public override void MoveAfterStand()
     {
         // Random.Range with int bounds excludes the maximum, so this always picks path 23.
-        int a = Random.Range(23, 24);
-        Vector3[] p = PathController.Instance.Paths[a].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[a].Points[0].x- transform.position.x) ,
-            -(PathController.Instance.Paths[a].Points[0].y- transform.position.y),0)).ToArray();
-        FlyPingpong(p, 8f);
+        int id = Random.Range(23, 24);
+        Vector3[] path = PathController.Instance.Paths[id].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[id].Points[0].x- transform.position.x) ,
+            -(PathController.Instance.Paths[id].Points[0].y- transform.position.y),0)).ToArray();
+        FlyPingpong(path, 8f);
         // Attack runs every 5 seconds from 1 second after the path begins; EnemyDie cancels it.
         InvokeRepeating("Attack", 1, 5f);
 

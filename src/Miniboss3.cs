@@ -83,10 +83,10 @@ public class Miniboss3 : Enemy
     {
         // Int bounds exclude the maximum, so this always uses path 24; the path is shifted to
         // start at the boss's position.
-        int a = Random.Range(24, 25);
-        Vector3[] p = PathController.Instance.Paths[a].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[a].Points[0].x- transform.position.x) ,
-            -(PathController.Instance.Paths[a].Points[0].y- transform.position.y),0)).ToArray();
-        FlyPingpong(p, 8f);
+        int id = Random.Range(24, 25);
+        Vector3[] path = PathController.Instance.Paths[id].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[id].Points[0].x- transform.position.x) ,
+            -(PathController.Instance.Paths[id].Points[0].y- transform.position.y),0)).ToArray();
+        FlyPingpong(path, 8f);
         InvokeRepeating("Attack", 1, 5f);
 
     }

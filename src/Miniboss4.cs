@@ -82,10 +82,10 @@ public class Miniboss4 : Enemy
     {
         // Int bounds exclude the maximum, so this always uses path 42; the path is shifted to
         // start at the boss's position.
-        int a = Random.Range(42, 43);
-        Vector3[] p = PathController.Instance.Paths[a].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[a].Points[0].x- transform.position.x) ,
-            -(PathController.Instance.Paths[a].Points[0].y- transform.position.y),0)).ToArray();
-        FlyPingpong(p, 8f);
+        int id = Random.Range(42, 43);
+        Vector3[] path = PathController.Instance.Paths[id].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[id].Points[0].x- transform.position.x) ,
+            -(PathController.Instance.Paths[id].Points[0].y- transform.position.y),0)).ToArray();
+        FlyPingpong(path, 8f);
         InvokeRepeating("Attack", 1, 5f);
 
     }

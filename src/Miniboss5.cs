@@ -84,10 +84,10 @@ public class MiniBoss5 : Enemy
     public override void MoveAfterStand()
     {
         // Int bounds exclude the maximum, so this always uses path 44.
-        int a = Random.Range(44, 45);
-        Vector3[] p = PathController.Instance.Paths[a].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[a].Points[0].x- transform.position.x) ,
-            -(PathController.Instance.Paths[a].Points[0].y- transform.position.y),0)).ToArray();
-        FlyPingpong(p, 8f);
+        int id = Random.Range(44, 45);
+        Vector3[] path = PathController.Instance.Paths[id].Points.ToArray().Select(s => s + new Vector3(-(PathController.Instance.Paths[id].Points[0].x- transform.position.x) ,
+            -(PathController.Instance.Paths[id].Points[0].y- transform.position.y),0)).ToArray();
+        FlyPingpong(path, 8f);
         // The longer 8 second interval leaves room for the 4-second volleys.
         InvokeRepeating("Attack", 1, 8f);
 

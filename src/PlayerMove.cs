@@ -57,7 +57,7 @@ public class PlayerMove : MonoBehaviour {
 	public Vector2 PlayerPos;
 	public Vector2 oldPos;
 	public Vector2 newPos;
-	Vector3 abc;
+	Vector3 dragTarget;
 	public void MobileMove1()
 	{
 		if (Input.GetMouseButtonDown(0))
@@ -74,8 +74,8 @@ public class PlayerMove : MonoBehaviour {
 				PlayerPos += move;
 			if (PlayerPos.x < MaxX && PlayerPos.x > -MaxX && PlayerPos.y < MaxY-0.5f && PlayerPos.y > -MaxY+1f)
 			{
-				abc = PlayerPos;
-				transform.position = Vector2.Lerp(transform.position, abc, Time.deltaTime * speed);
+				dragTarget = PlayerPos;
+				transform.position = Vector2.Lerp(transform.position, dragTarget, Time.deltaTime * speed);
 			}
 			 
 			oldPos = temp;
@@ -98,8 +98,8 @@ public class PlayerMove : MonoBehaviour {
 					PlayerPos += move;
 				if (PlayerPos.x < MaxX && PlayerPos.x > -MaxX && PlayerPos.y < MaxY-0.5f && PlayerPos.y > -MaxY+0.5f)
 				{
-					abc = PlayerPos;
-					transform.position = Vector2.Lerp(transform.position, abc, Time.deltaTime * speed);
+					dragTarget = PlayerPos;
+					transform.position = Vector2.Lerp(transform.position, dragTarget, Time.deltaTime * speed);
 				}
 	
 				oldPos = temp;

@@ -174,37 +174,37 @@ public class PoolManager : MonoBehaviour
 
         // Points are copied with the offset added, so the shared path asset is never changed.
         // Example: point (1, 4) with offset (2, 0) becomes (3, 4).
-        Vector3[] test = (PathController.Instance.Paths[pathIndex].Points.Select(s => s + offset)).ToArray();
+        Vector3[] path = (PathController.Instance.Paths[pathIndex].Points.Select(s => s + offset)).ToArray();
         if (flipY)
         {
-            for (int i = 0; i < test.Length; i++)
+            for (int i = 0; i < path.Length; i++)
             {
                 // Mirrors the path across y = 0 after the offset is added, so the offset's y is
                 // negated too: point (3, 4) becomes (3, -4).
-                test[i].y = -test[i].y;
+                path[i].y = -path[i].y;
             }
         }
         // The enemy is placed on the first path point before the fly call, so a reused enemy does
         // not start from where it was last deactivated.
-        Temp.transform.position = test[0];
+        Temp.transform.position = path[0];
         // An EndFlyStyle value with no case here leaves the enemy active and placed but with no
         // flight started.
         switch (moveType)
         {
             case EndFlyStyle.Off:
-                Temp.FlyOff(test, duration, join);
+                Temp.FlyOff(path, duration, join);
                 break;
             case EndFlyStyle.Unmoved:
-                Temp.FlyUnmoved(test, duration, join);
+                Temp.FlyUnmoved(path, duration, join);
                 break;
             case EndFlyStyle.Repeat:
-                Temp.FlyRepeat(test, duration, join);
+                Temp.FlyRepeat(path, duration, join);
                 break;
             case EndFlyStyle.Around:
-                Temp.FlyAround(test, duration, join);
+                Temp.FlyAround(path, duration, join);
                 break;
             case EndFlyStyle.Pingpong:
-                Temp.FlyPingpong(test, duration, join);
+                Temp.FlyPingpong(path, duration, join);
                 break;
         }
         return Temp;
@@ -231,31 +231,31 @@ public class PoolManager : MonoBehaviour
             Temp.name = enemiesType.ToString();
         }
 
-        Vector3[] test = (PathController.Instance.Paths[pathIndex].Points.Select(s => s + offset)).ToArray();
+        Vector3[] path = (PathController.Instance.Paths[pathIndex].Points.Select(s => s + offset)).ToArray();
         if (flipY)
         {
-            for (int i = 0; i < test.Length; i++)
+            for (int i = 0; i < path.Length; i++)
             {
-                test[i].y = -test[i].y;
+                path[i].y = -path[i].y;
             }
         }
-        Temp.transform.position = test[0];
+        Temp.transform.position = path[0];
         switch (moveType)
         {
             case EndFlyStyle.Off:
-                Temp.FlyOff(test, duration, join);
+                Temp.FlyOff(path, duration, join);
                 break;
             case EndFlyStyle.Unmoved:
-                Temp.FlyUnmoved(test, duration, join);
+                Temp.FlyUnmoved(path, duration, join);
                 break;
             case EndFlyStyle.Repeat:
-                Temp.FlyRepeat(test, duration, join);
+                Temp.FlyRepeat(path, duration, join);
                 break;
             case EndFlyStyle.Around:
-                Temp.FlyAround(test, duration, join);
+                Temp.FlyAround(path, duration, join);
                 break;
             case EndFlyStyle.Pingpong:
-                Temp.FlyPingpong(test, duration, join);
+                Temp.FlyPingpong(path, duration, join);
                 break;
         }
         return Temp;
@@ -297,25 +297,25 @@ public class PoolManager : MonoBehaviour
         // original first y. Example: first point (2, 5), pos (1, 3) gives a shift of (1, -2), so
         // the start becomes (3, 3) unflipped. The y shift uses the unflipped first point, which is
         // unaffected by flipX since only x is flipped.
-        Vector3[] test = (PathVars.Select(s => s + new Vector3(pos.x, -(PathController.Instance.Paths[pathIndex].Points[0].y - pos.y), 0))).ToArray();
+        Vector3[] path = (PathVars.Select(s => s + new Vector3(pos.x, -(PathController.Instance.Paths[pathIndex].Points[0].y - pos.y), 0))).ToArray();
 
-        Temp.transform.position = test[0];
+        Temp.transform.position = path[0];
         switch (moveType)
         {
             case EndFlyStyle.Off:
-                Temp.FlyOff(test, duration, join);
+                Temp.FlyOff(path, duration, join);
                 break;
             case EndFlyStyle.Unmoved:
-                Temp.FlyUnmoved(test, duration, join);
+                Temp.FlyUnmoved(path, duration, join);
                 break;
             case EndFlyStyle.Repeat:
-                Temp.FlyRepeat(test, duration, join);
+                Temp.FlyRepeat(path, duration, join);
                 break;
             case EndFlyStyle.Around:
-                Temp.FlyAround(test, duration, join);
+                Temp.FlyAround(path, duration, join);
                 break;
             case EndFlyStyle.Pingpong:
-                Temp.FlyPingpong(test, duration, join);
+                Temp.FlyPingpong(path, duration, join);
                 break;
         }
         return Temp;
